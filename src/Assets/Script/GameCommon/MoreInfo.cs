@@ -1,0 +1,6 @@
+public class MoreInfo
+{
+    public int id;
+    public int num;
+    public int selectIndex;
+}

@@ -1,0 +1,6 @@
+public class StoreControl 
+{
+	public StoreControl ()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using sg.gf.mina.Entity;
+
+namespace MileZa.Net
+{
+    public class MsgEntityDebug
+    {
+        public int type;
+        public string info;
+    }
+}

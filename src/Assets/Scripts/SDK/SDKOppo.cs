@@ -1,0 +1,170 @@
+using System;
+using MileZa.Net;
+using UnityEngine;
+
+public class SDKOppo : SDKBase
+{
+    public SDKOppo()
+    {
+    }
+
+    public override void Reset()
+    {
+        base.Reset();
+
+        SDKManager.Instance.SDKTYPE = emSDKType.em_TYPE_NONE;
+    }
+
+    //Android
+    public override void DoLogin(string strParam)
+    {
+        string[] strArr = strParam.Split(',');
+        string ex = null;
+        try
+        {
+            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            jo.Call("doSdkLogin");
+        }
+        catch (UnityException e)
+        {
+            ex += e.StackTrace;
+        }
+        catch (Exception e)
+        {
+            ex += e.StackTrace;
+        }
+    }
+
+    public override void DoPay(string strParam)
+    {
+        string[] strArr = strParam.Split(',');
+
+        string ex = null;
+        try
+        {
+            String orderID = strArr[0];
+            int productID = int.Parse(orderID);
+            String price = strArr[1];
+            String roleCreateTime = strArr[2];
+
+            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            jo.Call("doSdkPay", roleCreateTime, strParam, productID, price);
+        }
+        catch (UnityException e)
+        {
+            ex += e.StackTrace;
+        }
+        catch (Exception e)
+        {
+            ex += e.StackTrace;
+        }
+    }
+
+    public static void DoOppoQuit(string strParam)
+    {
+        string[] strArr = strParam.Split(',');
+        string ex = null;
+        try
+        {
+            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            jo.Call("doSdkExit");
+        }
+        catch (UnityException e)
+        {
+            ex += e.StackTrace;
+        }
+        catch (Exception e)
+        {
+            ex += e.StackTrace;
+        }
+    }
+
+    public override void DoUploadUserInfo(string strParam)
+    {
+        string[] strArr = strParam.Split(',');
+        string ex = null;
+        try
+        {
+            long dataType = long.Parse(strArr[0]);
+
+            string serverId = gameInfo.getInstance().UserId.ToString();
+            string roleName = gameInfo.getInstance().UserSelf.NickName;
+            int grade = gameInfo.getInstance().UserSelf.Level;
+
+            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            jo.Call("doSubmitRoleData", serverId, roleName, grade, dataType);
+        }
+        catch (UnityException e)
+        {
+            ex += e.StackTrace;
+        }
+        catch (Exception e)
+        {
+            ex += e.StackTrace;
+        }
+
+    }
+
+    public override void DoSDKLoginCallback(string strParam)
+    {
+        string[] strArr = strParam.Split(',');
+
+        int status = int.Parse(strArr[0]);
+
+        LoadingUI.Instance.CloseLoading(LoadingTypeE.em_Type_Force);
+        if (status == -1)
+        {
+            SDKManager.Instance.SDKTYPE = emSDKType.em_TYPE_NONE;
+        }
+        else if (status == 0)
+        {
+            LoadingUI.Instance.ShowLoading(5f, LoadingTypeE.em_Type_Common);
+            string strID = strArr[1];
+
+            if (gameInfo.getInstance().CurrentState != gameConfig.GameState.OnLogin && gameInfo.getInstance().CurrentState != gameConfig.GameState.OnMiddleUI)
+            {
+                return;
+            }
+            NetMgr.GetSingletonPtr().SendSDKLogin(strID, 16);
+        }
+    }
+
+    public override void DoSDKPayCallback(string strParam)
+    {
+        string[] strArr = strParam.Split(',');
+        int nCode = int.Parse(strArr[0]);
+        String orderID = strArr[0];
+        String roleId = strArr[1];
+        String price = strArr[2];
+        String roleCreateTime = strArr[3];
+        if (nCode == 0)
+        {
+
+
+        }
+        else if (nCode == -1)
+        {
+
+
+        }
+    }
+
+
+    public static void DoOppoSDKQuitCallback(string strParam)
+    {
+        string[] strArr = strParam.Split(',');
+        int status = int.Parse(strArr[0]);
+        if (status == 0)
+        {
+            Application.Quit();
+        }
+        else if (status == -1)
+        {
+        }
+    }
+
+}

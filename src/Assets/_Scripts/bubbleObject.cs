@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class bubbleObject : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+        float delay = Random.Range(1f, 10f);
+        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(transform.position.x, -10f, 30f), "time", 15, "delay", delay, "easetype", iTween.EaseType.easeInOutSine, "oncomplete", "tweenEnd"));
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    void tweenEnd()
+    {
+        int x = Random.Range(-45, 45);
+        float delay = Random.Range(1f, 10f);
+        float scale = Random.Range(0.5f, 2f);
+        transform.localScale = Vector3.one * scale;
+        transform.position = new Vector3(x, -10f, -30f);
+        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(x, -10f, 30f), "time", 15, "delay", delay, "easetype", iTween.EaseType.easeInOutSine, "oncomplete", "tweenEnd"));
+    }
+}
