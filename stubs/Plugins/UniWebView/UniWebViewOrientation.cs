@@ -1,0 +1,6 @@
+// Stand-in for UniWebView's UniWebViewOrientation.
+public enum UniWebViewOrientation
+{
+    Portrait,
+    LandScape
+}
