@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading;
+using System.Xml.Serialization;
 using UnityEngine;
 
 namespace Player
@@ -24,6 +25,19 @@ namespace Player
             m_out = output;
             Directory.CreateDirectory(dataFolder);
             Engine.DataPath = Path.GetFullPath(dataFolder);
+            PointAtServer();
+        }
+
+        // The setting that points the game at the stand-in server on this machine (so no run fetches LocalDataMgr's
+        // MAIN_URL): gameData.xml in the data folder, when it has none; the port is GAMESERVER_PORT, else the server's default.
+        void PointAtServer()
+        {
+            string setting = Path.Combine(Engine.DataPath, "gameData.xml");
+            if (File.Exists(setting))
+                return;
+            string port = Environment.GetEnvironmentVariable("GAMESERVER_PORT") ?? "7700";
+            using (FileStream fs = File.Create(setting))
+                new XmlSerializer(typeof(DataRoot)).Serialize(fs, new DataRoot { centerIp = "127.0.0.1", centerPort = int.Parse(port) });
         }
 
         public void Start()

@@ -82,6 +82,7 @@ namespace MileZa.Net
         {
             RijndaelManaged baseDes = new RijndaelManaged();
             baseDes.Key = Encoding.UTF8.GetBytes(key);
+            baseDes.IV = baseDes.Key;
             baseDes.Mode = CipherMode.CBC;
             baseDes.Padding = PaddingMode.Zeros;
             ICryptoTransform cTransform = baseDes.CreateEncryptor();
@@ -99,6 +100,7 @@ namespace MileZa.Net
             {               
                 RijndaelManaged baseDes =new RijndaelManaged();
                 baseDes.Key = Encoding.UTF8.GetBytes(key);
+                baseDes.IV = baseDes.Key;
                 baseDes.Mode = CipherMode.CBC;
                 baseDes.Padding = PaddingMode.Zeros;
                 ICryptoTransform cTransform = baseDes.CreateDecryptor();

@@ -53,24 +53,12 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string m_name;
         internal string m_tag;
         internal float m_normalizedTime;
-        internal float m_length;
 
         public float normalizedTime
         {
             get { return m_normalizedTime; }
-        }
-
-        public float length
-        {
-            get { return m_length; }
-        }
-
-        public bool IsName(string name)
-        {
-            return m_name != null && (name == m_name || name == "Base Layer." + m_name);
         }
 
         public bool IsTag(string tag)
@@ -81,10 +69,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public float speed = 1f;
-
         RuntimeAnimatorController m_controller;
-        readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+        // Parameters start blank in a copy, as in Unity.
+        [System.NonSerialized]
+        Dictionary<string, bool> m_bools;
         RuntimeAnimatorController.State m_state;
         float m_time;
         float m_lastClock = -1f;
@@ -118,13 +106,17 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             Advance(0f);
+            if (m_bools == null)
+            {
+                m_bools = new Dictionary<string, bool>();
+            }
             m_bools[name] = value;
         }
 
         public bool GetBool(string name)
         {
             bool value;
-            return m_bools.TryGetValue(name, out value) && value;
+            return m_bools != null && m_bools.TryGetValue(name, out value) && value;
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
@@ -155,9 +147,7 @@ namespace UnityEngine
             AnimatorStateInfo info = new AnimatorStateInfo();
             if (m_state != null)
             {
-                info.m_name = m_state.name;
                 info.m_tag = m_state.tag;
-                info.m_length = m_state.length;
                 info.m_normalizedTime = m_state.length > 0f ? m_time / m_state.length : 1f;
             }
             return info;
@@ -192,7 +182,7 @@ namespace UnityEngine
             {
                 return;
             }
-            m_time += (delta + extra) * speed;
+            m_time += delta + extra;
             for (int guard = 0; guard < 16; guard++)
             {
                 RuntimeAnimatorController.Transition t = NextTransition();

@@ -91,23 +91,35 @@ namespace UnityEngine
     {
         Material m_material = new Material();
 
+        // Whether m_material is this renderer's own copy; a copy of the object starts sharing again.
+        [System.NonSerialized]
+        bool m_ownCopy;
+
+        // This renderer's own material: the shared one is copied on first use, as in Unity.
         public Material material
         {
             get
             {
-                if (m_material == null)
+                if (!m_ownCopy)
                 {
-                    m_material = new Material();
+                    Material copy = new Material();
+                    if (m_material != null)
+                    {
+                        copy.name = m_material.name;
+                        copy.mainTexture = m_material.mainTexture;
+                        copy.mainTextureOffset = m_material.mainTextureOffset;
+                        copy.renderQueue = m_material.renderQueue;
+                    }
+                    m_material = copy;
+                    m_ownCopy = true;
                 }
                 return m_material;
             }
-            set { m_material = value; }
         }
 
         public Material sharedMaterial
         {
             get { return m_material; }
-            set { m_material = value; }
         }
     }
 

@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 
@@ -88,28 +87,22 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        static string s_id;
-
         // Stable for one data folder on one machine, as a device's id is stable for one install.
         public static string deviceUniqueIdentifier
         {
             get
             {
-                if (s_id == null)
+                string seed = Environment.MachineName + "|" + Application.persistentDataPath;
+                using (SHA1 sha = SHA1.Create())
                 {
-                    string seed = Environment.MachineName + "|" + Application.persistentDataPath;
-                    using (SHA1 sha = SHA1.Create())
+                    byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(seed));
+                    StringBuilder sb = new StringBuilder();
+                    foreach (byte b in hash)
                     {
-                        byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(seed));
-                        StringBuilder sb = new StringBuilder();
-                        foreach (byte b in hash)
-                        {
-                            sb.Append(b.ToString("x2"));
-                        }
-                        s_id = sb.ToString();
+                        sb.Append(b.ToString("x2"));
                     }
+                    return sb.ToString();
                 }
-                return s_id;
             }
         }
     }
@@ -188,14 +181,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException()
-        {
-        }
-
-        public UnityException(string message)
-            : base(message)
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

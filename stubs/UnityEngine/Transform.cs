@@ -106,6 +106,11 @@ namespace UnityEngine
             return position + rotation * Mul(lossyScale, p);
         }
 
+        public Vector3 TransformPoint(float x, float y, float z)
+        {
+            return TransformPoint(new Vector3(x, y, z));
+        }
+
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             return Div(Inverse(rotation) * (p - position), lossyScale);

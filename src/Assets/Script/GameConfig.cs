@@ -8,6 +8,13 @@ namespace gameConfig
 		Island = 3,
 	}
 
+	public struct BuffType
+	{
+		public const int MiniGun = 2;
+		public const int LockFire = 4;
+		public const int FireRate = 8;
+	}
+
 	public enum DialogState
 	{
 		None = -1,
@@ -63,6 +70,12 @@ namespace gameConfig
 		special_22_volcano = 22,
 		special_23_tongleiyu = 23,
 		special_24_lianxianyu = 24,
+		special_01_jubuzhadan = 21,
+		special_02_qupingzhadan = 22,
+		special_03_dabaozha = 23,
+		special_04_lianjiran = 24,
+		special_05_jinbiyu = 20,
+		Bing = 23,
 	}
 
 	public enum GameModel
@@ -84,6 +97,13 @@ namespace gameConfig
 		OnMiddleUI = 2,
 		OnLogin = 3,
 		OnGuide = 4,
+		Start = 5,
+	}
+
+	public enum LockFlagType
+	{
+		SetFlag = 0,
+		ReleaseFlag = 1,
 	}
 
 	public enum NetTipType
@@ -104,6 +124,20 @@ namespace gameConfig
 		FastFire = 8,
 	}
 
+	public enum PropsIndex
+	{
+		percent_5 = 0,
+		percent_25 = 1,
+		lock_target = 2,
+		percent_50 = 3,
+		TurnTablePropsIndex = 14,
+		certainType_41 = 41,
+		certainType_42 = 42,
+		certainType_43 = 43,
+		certainType_44 = 44,
+		certainType_45 = 45,
+	}
+
 	public struct ScreenDesignSize
 	{
 		public const int width = 1280;
@@ -116,6 +150,20 @@ namespace gameConfig
 		public const float maxBack = -30f;
 		public const float maxLeft = -53.34f;
 		public const float maxRight = 53.34f;
+	}
+
+	public enum batteryType
+	{
+		ziDongPao = 4,
+		Lightning = 21,
+		bomb = 22,
+	}
+
+	public enum propState
+	{
+		twinkle = 2,
+		seekFish = 4,
+		doubleTime = 8,
 	}
 
 	public enum userInfoChangeType

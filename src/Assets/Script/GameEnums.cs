@@ -31,17 +31,6 @@ public enum emGuideLayer
 	ngui = 3,
 }
 
-public enum emItemMsgResult
-{
-	em_TYPE_ITEM_FAIL = 0,
-	em_TYPE_ITEM_SUCCESS = 1,
-	em_TYPE_ITEM_NOT_EXIST = 2,
-	em_TYPE_ITEM_NOT_ENOUGH = 3,
-	em_TYPE_ITEM_RECEIVED = 4,
-	em_TYPE_ITEM_LESS_LEVEL = 5,
-	em_TYPE_ITEM_LESS_VIP_LEVEL = 6,
-}
-
 public enum emMailAttachment
 {
 	em_MAIL_ATTACHMENT_FAIL = 0,
@@ -56,10 +45,26 @@ public enum emRedPointModel
 	em_RED_POINT_MAIL = 1,
 }
 
+public enum emBankDataType
+{
+	em_Bank_Coin = 1,
+	em_Bank_Charm = 2,
+}
+
 public enum emShopTab
 {
+	em_Shop_Invalid = 0,
 	em_Shop_Coin = 1,
 	em_Shop_Diamond = 2,
 	em_Shop_Gift = 3,
 	em_Shop_Max = 4,
+}
+
+public enum fishType
+{
+	FISH_ICE_SMALLEST = 13,
+	FISH_BOMB_3 = 21,
+	FISH_BOMB_ALL = 22,
+	FISH_ICE_BOMB = 23,
+	FISH_CAIDAI = 24,
 }

@@ -4,7 +4,6 @@ using System;
 using System.Xml;
 using System.IO;
 using System.Collections.Generic;
-using GoodFish.Script;
 using MileZa.Net;
 using sg.gf.mina.Entity;
 using LitJson;
@@ -40,6 +39,14 @@ public class gameInfo
         {
             return mVersion;
         }
+    }
+
+    //排行榜奖励物品类型(与道具ID一致)
+    public enum ITEM_TYPE
+    {
+        ITEM_TYPE_DIAMOND = 4,  //钻石
+        ITEM_TYPE_MONEY = 5,    //金币
+        ITEM_TYPE_SCORE = 14,   //珍珠
     }
     #region 关卡数据
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using MileZa.Net;
-using MileZa.Protocol.Response;
 
 public class gameScene : MonoSingleton<gameScene>
 {

@@ -3,64 +3,6 @@ using System.Collections.Generic;
 using MileZa.Net;
 using sg.gf.mina.Entity;
 
-//兑换物品信息
-public class ExchangeGood
-{
-    public int m_iGoodType;
-    public int m_iGoodID;
-    public string m_strGoodName;
-    public int m_iPrice;
-    public long m_iDayUpLimit;  //单日上限
-    public long m_iUpLimit;     //总上限
-    public long m_iSurplus;     //剩余
-    public int m_iState;     //状态
-
-    public void setValue(NetExchgInfoVO value)
-    {
-        m_iGoodType = value.type;
-        m_iGoodID = value.eid;
-        m_strGoodName = value.name;
-        m_iPrice = value.cost;
-        m_iDayUpLimit = value.perLimit;
-        m_iUpLimit = value.totalLimit;
-        m_iSurplus = value.remain;
-        m_iState = value.state;
-    }
-}
-
-//兑换记录
-public class ExchangeRecord
-{
-    public int m_iGoodType;
-    public emExchangeStatus m_iExchangeStatus = emExchangeStatus.em_RECEIVED;
-    public string m_strExchangeTime;
-    public string m_strName;
-
-    public void setValue(NetExchgDealVO value)
-    {
-        if (value.status == 0)
-        {
-            m_iGoodType = 1;
-            m_iExchangeStatus = (emExchangeStatus)value.dstatus;
-        }
-        else
-        {
-            m_iGoodType = 2;
-            m_iExchangeStatus = emExchangeStatus.em_RECEIVED;
-        }
-
-        m_strExchangeTime = value.createTime;
-        if (m_iGoodType == 1)
-        {
-            m_strName = value.extra;
-        }
-        else
-        {
-            m_strName = value.extra;
-        }
-    }
-}
-
 public class ExchangeDataMgr : Singleton<ExchangeDataMgr>
 {
     List<ExchangeGood> m_lsRealGoods;

@@ -17,18 +17,6 @@ public enum emMailType
 }
 
 
-public enum emMailAttachment
-{ 
-    em_MAIL_ATTACHMENT_FAIL = 0,                 //失败            
-    em_MAIL_ATTACHMENT_SUCCESS,                //成功
-    em_MAIL_ATTACHMENT_NAME_ERROR,             //用户名错误
-    em_MAIL_ATTACHMENT_NOT_MAIL,               //用户邮箱不存在
-    em_MAIL_ATTACHMENT_NO_ITEM,                 //物品不存在
-    em_MAIL_ATTACHMENT_NUM_LESS,                //物品组数不够
-    em_MAIL_ATTACHMENT_GET_ALREADY,             //已领取过附件
-    
-}
-
 public class Mail
 {
     public byte m_btReadState = (byte)emReadState.em_TYPE_READER_NO;

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using LitJson;
-using ProtoBuf;
 using MileZa.Net;
-using MessageID;
 
 public class middleScene : MonoBehaviour
 {

@@ -2,10 +2,7 @@ using System;
 using System.Net.NetworkInformation;
 using LitJson;
 using UnityEngine;
-using ProtoBuf;
-using Googlecode.Eaml;
 using MileZa.Net;
-using MessageID;
 
 public class loadScene : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using MileZa.Net;
 
 [RequireComponent(typeof(UIGrid))]
 public class sceneryLoops : MonoSingleton<sceneryLoops>

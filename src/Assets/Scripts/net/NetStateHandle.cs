@@ -107,7 +107,7 @@ public class NetStateHandle : Singleton<NetStateHandle>
                     {
                         handleNetTip(gameConfig.NetTipType.Down, NetTipTypeE.middle);
                     }
-                    else if (gameInfo.getInstance().CurrentState == gameConfig.GameState.OnLoadScene)
+                    else if (gameInfo.getInstance().CurrentState == gameConfig.GameState.OnLoading)
                     {
                         if (gameInfo.getInstance().LoadScene != null)
                         {
@@ -159,7 +159,7 @@ public class NetStateHandle : Singleton<NetStateHandle>
                                 handleNetTip(gameConfig.NetTipType.Maintenance, NetTipTypeE.middle);
                             }
                         }
-                        else if (gameInfo.getInstance().CurrentState == gameConfig.GameState.OnLoadScene)
+                        else if (gameInfo.getInstance().CurrentState == gameConfig.GameState.OnLoading)
                         {
                             if (gameInfo.getInstance().LoadScene != null)
                             {
@@ -183,7 +183,7 @@ public class NetStateHandle : Singleton<NetStateHandle>
                     {
                         handleNetTip(gameConfig.NetTipType.Full, NetTipTypeE.middle);
                     }
-                    else if (gameInfo.getInstance().CurrentState == gameConfig.GameState.OnLoadScene)
+                    else if (gameInfo.getInstance().CurrentState == gameConfig.GameState.OnLoading)
                     {
                         if (gameInfo.getInstance().LoadScene != null)
                         {

@@ -672,6 +672,15 @@ public class Util : UnityEngine.MonoBehaviour
             return false;
     }
 
+    //特殊炮台(21超能炮,22钻头炮)对应的资源序号,排在普通炮台0~4之后
+    public static int ChangeSpecialBatteryIndex(int batteryType)
+    {
+        if (batteryType == 21)
+            return 5;
+        else
+            return 6;
+    }
+
     public static bool IsCanShowItem(int id, string showPos)
     {
         string[] infos = Singleton<HawkResource>.Instance.GetItemByID(id).m_showPosition.Split(',');

@@ -1,6 +1,5 @@
 using UnityEngine;
 using MileZa.Net;
-using Obnotro.Util;
 
 
 

@@ -149,7 +149,7 @@ public class netManager : MonoSingleton<netManager>
 
                 if (mGameInfo.CurrentState == gameConfig.GameState.OnGame)
                 {
-                    mGameInfo.GameScene.updateUserInfo((int)mGameInfo.UserGameInfo.DeskIndex,
+                    mGameInfo.GameScene.updateUserInfo(mGameInfo.UserGameInfo.DeskIndex,
                         gameConfig.userInfoChangeType.CoinChanged, ownDeltaCoin);
                 }
 
@@ -193,7 +193,7 @@ public class netManager : MonoSingleton<netManager>
                 {
                     mGameInfo.handleBingo(ownFishDead.fishes, ownFishDead.addjinbi, mGameInfo.UserGameInfo.DeskIndex);
 
-                    animationManager.getInstance().handleFishDead((int)mGameInfo.UserGameInfo.DeskIndex, ownFishDead.fishdeadnum, ownFishDead.fishes, ownFishDead.paovalue,
+                    animationManager.getInstance().handleFishDead(mGameInfo.UserGameInfo.DeskIndex, ownFishDead.fishdeadnum, ownFishDead.fishes, ownFishDead.paovalue,
                         ownFishDead.zhadanfishdeadnum, ownFishDead.zhadanfishes, ownFishDead.addzuanshi, ownFishDead.addjinbi, ownFishDead.daojushu, true);
 
                     MonoSingleton<fishManager>.Instance.handleFishDead(ownFishDead.fishes, ownFishDead.fishdeadnum, ownFishDead.zhadanfishes, ownFishDead.zhadanfishdeadnum,
@@ -249,7 +249,7 @@ public class netManager : MonoSingleton<netManager>
                         mGameInfo.UserSelf.CoinCount = userdatareq.param1;
                         if (mGameInfo.CurrentState == gameConfig.GameState.OnGame)
                         {
-                            mGameInfo.GameScene.updateUserInfo((int)mGameInfo.UserGameInfo.DeskIndex,
+                            mGameInfo.GameScene.updateUserInfo(mGameInfo.UserGameInfo.DeskIndex,
                                 gameConfig.userInfoChangeType.CoinChanged, deltaCoin);
                         }
 
@@ -696,7 +696,7 @@ public class netManager : MonoSingleton<netManager>
                 if (mGameInfo.CurrentState == gameConfig.GameState.OnGame)
                 {
                     BombRewardUI.Instance.RefreshDlg(bombAward.itemId, bombAward.addCoin);
-                    mGameInfo.GameScene.updateUserInfo((int)mGameInfo.UserGameInfo.DeskIndex,
+                    mGameInfo.GameScene.updateUserInfo(mGameInfo.UserGameInfo.DeskIndex,
                         gameConfig.userInfoChangeType.CoinChanged, deltaCoinBomb);
                 }
 

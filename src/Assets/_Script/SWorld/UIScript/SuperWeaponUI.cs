@@ -1,7 +1,5 @@
 using UnityEngine;
-using net;
 using MileZa.Net;
-using MileZa.twzClass;
 
 public class SuperWeaponUI : UIBase {
     private GameObject m_Sprite_Close;

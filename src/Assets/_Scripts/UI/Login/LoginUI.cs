@@ -2,7 +2,6 @@ using UnityEngine;
 using MileZa.Net;
 using System.IO;
 using System.Xml;
-using CoroutineTest;
 using System;
 
 public class LoginUI : UIBase {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Assets.Scripts.Render;
 using MileZa.Net;
 using UnityEngine;
 

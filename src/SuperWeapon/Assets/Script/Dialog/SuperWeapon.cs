@@ -58,13 +58,13 @@ public class SuperWeapon : MonoBehaviour {
 		switch(_currentId)
 		{
 		case 1:						
-			gameInfo.getInstance().GameScene.ChangeSpecialBattery(SpecialBatteryType.Battery4);
+			gameInfo.getInstance().GameScene.ChangeSpecialBattery(Defines.SpecialBatteryType.chaoneng);
 			break;
 		case 2:
-			gameInfo.getInstance().GameScene.ChangeSpecialBattery(SpecialBatteryType.Battery5);
+			gameInfo.getInstance().GameScene.ChangeSpecialBattery(Defines.SpecialBatteryType.zuantou);
 			break;
 		default:			
-			gameInfo.getInstance().GameScene.ChangeSpecialBattery(SpecialBatteryType.Default);
+			gameInfo.getInstance().GameScene.ChangeSpecialBattery(Defines.SpecialBatteryType.normal);
 			break;
 		}
 

@@ -1,11 +1,8 @@
 using System.Collections;
 using MileZa.Net;
-using positionInfoStruct = MSGCommon.positionInfoStruct;
 using UnityEngine;
 using Defines;
 using System.Collections.Generic;
-using quanolix;
-using CoroutineTask;
 
 public class LevelUpDialog : UIBase
 {

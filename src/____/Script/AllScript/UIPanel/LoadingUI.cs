@@ -11,6 +11,16 @@ public enum LoadingTypeE
     em_Type_Exchange,		// 兑换
     em_Type_Fishing,		// 用于钓鱼
     em_Type_Force,			// 强制关闭
+    em_Type_Login,			// 登录
+    em_Type_UserInfo,		// 修改个人信息
+    em_Type_Shop,			// 商城
+    em_Type_Mail,			// 邮件
+    em_Type_Item,			// 道具
+    em_Type_Rank,			// 排行榜
+    em_Type_Fortune,		// 银行
+    em_Type_Scenery,		// 场景切换
+    em_Type_GuideDialogUI,	// 新手引导
+    em_Type_IosBuy,			// iOS支付
 }
 public class LoadingUI : UIBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Render;
 using MileZa.Net;
 
 public class GuideDialogUI : UIBase
