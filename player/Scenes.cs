@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Player
 {
     // What the scene files would say: which of the game's scripts sit on which object of each scene and prefab, and the
-    // inspector fields they need. Content the scripts ask for and nobody made is a blank placeholder (see the engine).
+    // inspector fields they need. Scripts start in the order they are listed here. Content the scripts ask for and nobody
+    // made is a blank placeholder (see the engine).
     public static class Scenes
     {
         public const string First = "loadScene1";
@@ -11,17 +12,68 @@ namespace Player
         public static void Register()
         {
             Engine.RegisterScene("loadScene1", LoadScene1);
+            Engine.RegisterScene("loginScene1", LoginScene1);
+            Engine.RegisterScene("middleScene1", MiddleScene1);
+        }
+
+        // The object at a path of names from a root, made where the scene lacks it, with a script added.
+        static T Put<T>(string path) where T : Component
+        {
+            string[] parts = path.Split(new[] { '/' }, 2);
+            GameObject root = Engine.FindPath(parts[0]) ?? new GameObject(parts[0]);
+            Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+            return t.gameObject.AddComponent<T>();
+        }
+
+        static void UIRoot(string root)
+        {
+            Put<UIRoot>(root);
+            Put<Camera>(root + "/Camera");
+            Put<UICamera>(root + "/Camera");
         }
 
         static void LoadScene1()
         {
-            new GameObject("UI Root").transform.Find("Camera");
+            UIRoot("UI Root");
+            loadScene load = Put<loadScene>("UI Root/loadScene");
+            load.weaponTxt = Resources.Load<TextAsset>("Res/Text/weapon");
+            load.achieveMentTxt = Resources.Load<TextAsset>("Res/Text/achievement");
+            load.groupFishPathTxt = Resources.Load<TextAsset>("Res/Text/groupFishPath");
+            load.propPromoteInLevelTxt = Resources.Load<TextAsset>("Res/Text/propPromoteInLevel");
+            Put<netManager>("netManager");
+            Put<soundManager>("soundManager");
+            Put<AudioSource>("soundManager");
         }
 
-        // Shows a panel through the game's own UIMgr.
+        static void LoginScene1()
+        {
+            UIRoot("UI Root");
+            Put<LoginUI>("UI Root/Camera/LoginUI");
+        }
+
+        static void MiddleScene1()
+        {
+            UIRoot("UI Root");
+            Put<PersonalInfoUI>("UI Root/Camera/PersonalInfoUI");
+            Put<MainMenuUI>("UI Root/Camera/MainMenuUI");
+            Put<middleScene>("UI Root/middleScene");
+            Put<handleBack>("UI Root/middleScene");
+            Put<UIScrollView>("UI Root/middleScene/Scenery/ScrollView");
+            Put<UISprite>("UI Root/middleScene/Scenery/ScrollView/scenery").gameObject.SetActive(false);
+            Put<UIGrid>("UI Root/middleScene/Scenery/ScrollView/Grid");
+            Put<UICenterOnChild>("UI Root/middleScene/Scenery/ScrollView/Grid");
+            Put<sceneryLoops>("UI Root/middleScene/Scenery/ScrollView/Grid");
+        }
+
+        // Shows a panel through the game's own UIMgr, by its own Show() where it has one.
         public static void Open(string panel)
         {
-            Debug.LogWarning("open: UIMgr is not in the build yet");
+            UIBase ui = Singleton<UIMgr>.Instance.GetPanelComponent(panel);
+            System.Reflection.MethodInfo show = ui.GetType().GetMethod("Show", System.Type.EmptyTypes);
+            if (show != null)
+                show.Invoke(ui, null);
+            else
+                ui.SetVisible(true);
         }
     }
 }

@@ -198,10 +198,5 @@ namespace UnityEngine
         {
             m_endTime = Time.time + 1f;
         }
-
-        public void Stop()
-        {
-            m_endTime = -1f;
-        }
     }
 }

@@ -327,9 +327,12 @@ namespace UnityEngine
             foreach (Transform child in m_transform.m_children.ToArray())
                 child.m_gameObject.DestroyNow();
             foreach (Component c in m_components.ToArray())
-                c.DestroyNow();
-            m_transform.SetParentInternal(null, false);
+                if (c != m_transform)
+                    c.DestroyNow();
+            if (m_transform.m_parent != null)
+                m_transform.m_parent.m_children.Remove(m_transform);
             Engine.RemoveRoot(this);
+            m_transform.m_destroyed = true;
             m_destroyed = true;
         }
 

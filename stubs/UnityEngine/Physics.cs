@@ -27,7 +27,7 @@ namespace UnityEngine
             this.direction = direction.normalized;
         }
 
-        public Vector3 GetPoint(float distance)
+        internal Vector3 GetPoint(float distance)
         {
             return origin + direction * distance;
         }
@@ -160,7 +160,7 @@ namespace UnityEngine
     public static class Physics
     {
         // Every layer but Unity's "Ignore Raycast" (2).
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        const int DefaultRaycastLayers = ~(1 << 2);
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
