@@ -74,6 +74,22 @@ namespace Player
             return go;
         }
 
+        // Paths hold spaces ("UI Root/..."): the path is the longest leading part of the words that names an active object.
+        GameObject Find(string words, out string tail)
+        {
+            for (int i = words.Length; i > 0; i = words.LastIndexOf(' ', i - 1))
+            {
+                GameObject go = Engine.FindPath(words.Substring(0, i), false);
+                if (go != null)
+                {
+                    tail = words.Substring(i).Trim();
+                    return go;
+                }
+            }
+            tail = "";
+            return Find(words);
+        }
+
         public void Execute(string line)
         {
             string[] words = line.Trim().Split(new[] { ' ' }, 2);
@@ -91,6 +107,7 @@ namespace Player
         void Execute(string command, string rest)
         {
             GameObject go;
+            string tail;
             switch (command)
             {
                 case "":
@@ -103,20 +120,18 @@ namespace Player
                         UICamera.Notify(go, "OnClick", null);
                     break;
                 case "input":
-                    string[] pathText = rest.Split(new[] { ' ' }, 2);
-                    if ((go = Find(pathText[0])) != null)
-                        go.GetComponent<UIInput>().value = pathText.Length > 1 ? pathText[1] : "";
+                    if ((go = Find(rest, out tail)) != null)
+                        go.GetComponent<UIInput>().value = tail;
                     break;
                 case "toggle":
-                    string[] pathState = rest.Split(' ');
-                    if ((go = Find(pathState[0])) != null)
-                        go.GetComponent<UIToggle>().value = pathState[1] == "on";
+                    if ((go = Find(rest, out tail)) != null)
+                        go.GetComponent<UIToggle>().value = tail == "on";
                     break;
                 case "press":
-                    string[] pathXY = rest.Split(' ');
-                    if ((go = Find(pathXY[0])) != null)
+                    if ((go = Find(rest, out tail)) != null)
                     {
-                        Vector3 pos = new Vector3(float.Parse(pathXY[1], CultureInfo.InvariantCulture), float.Parse(pathXY[2], CultureInfo.InvariantCulture), 0f);
+                        string[] xy = tail.Split(' ');
+                        Vector3 pos = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
                         Input.SetMouse(pos, true);
                         UICamera.currentTouch.pos = pos;
                         UICamera.Notify(go, "OnPress", true);
@@ -133,9 +148,11 @@ namespace Player
                     Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                     break;
                 case "call":
-                    string[] callWords = rest.Split(new[] { ' ' }, 3);
-                    if ((go = Find(callWords[0])) != null)
-                        go.SendMessage(callWords[1], callWords.Length > 2 ? callWords[2] : null, SendMessageOptions.RequireReceiver);
+                    if ((go = Find(rest, out tail)) != null)
+                    {
+                        string[] methodArg = tail.Split(new[] { ' ' }, 2);
+                        go.SendMessage(methodArg[0], methodArg.Length > 1 ? methodArg[1] : null, SendMessageOptions.RequireReceiver);
+                    }
                     break;
                 case "open":
                     Scenes.Open(rest);

@@ -14,6 +14,8 @@ namespace Player
             string line;
             while (!host.Quit && (line = Console.ReadLine()) != null)
                 host.Execute(line);
+            // Quitting ends the game's own threads too, as on the device.
+            Environment.Exit(0);
             return 0;
         }
     }

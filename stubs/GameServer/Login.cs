@@ -14,7 +14,7 @@ namespace GameServer
         public string Nick;
         public long Coins = 1000;
         public int Diamonds;
-        public int Level = 1;
+        public int Level;           // from 0 (the game shows level + 1)
         public int Exp;
         public int[] Props = new int[4];
         public int[] Weapons = { 0, -1, -1, -1, -1 };    // force level by weapon type, -1 = not owned
@@ -265,7 +265,7 @@ namespace GameServer
             login.user.zuanshi = player.Diamonds;
             login.user.userlevel = player.Level;
             login.user.jingyan = player.Exp;
-            login.user.maxjingyan = player.Level * 100;
+            login.user.maxjingyan = (player.Level + 1) * 100;
             login.user.paovalue = 1;
             login.user.phonenum = player.Account ?? "";
             login.weaponforceinfo = (int[])player.Weapons.Clone();

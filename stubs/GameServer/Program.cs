@@ -10,13 +10,13 @@ namespace GameServer
         {
             int port = Server.DefaultPort;
             int version = Server.DefaultVersion;
-            for (int i = 0; i + 1 < args.Length; i += 2)
+            for (int i = 0; i < args.Length; i += 2)
             {
-                if (args[i] == "--port")
+                if (args[i] == "--port" && i + 1 < args.Length)
                 {
                     port = int.Parse(args[i + 1]);
                 }
-                else if (args[i] == "--version")
+                else if (args[i] == "--version" && i + 1 < args.Length)
                 {
                     version = int.Parse(args[i + 1]);
                 }

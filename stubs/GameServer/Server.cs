@@ -16,7 +16,7 @@ namespace GameServer
         public const int DefaultPort = 7700;
         public const int DefaultVersion = 40005;
 
-        readonly TcpListener m_listener;
+        TcpListener m_listener;
         readonly int m_version;
         readonly TextWriter m_log;
         // One request at a time: the state and the wire's static caches are not thread-safe.
@@ -39,8 +39,10 @@ namespace GameServer
             get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; }
         }
 
+        // Starts listening (again, after Stop: the players stay).
         public void Start()
         {
+            m_stopped = false;
             m_listener.Start();
             Thread accept = new Thread(Accept);
             accept.IsBackground = true;
@@ -51,7 +53,9 @@ namespace GameServer
         public void Stop()
         {
             m_stopped = true;
+            int port = Port;
             m_listener.Stop();
+            m_listener = new TcpListener(IPAddress.Loopback, port);
             lock (m_lock)
             {
                 foreach (Session session in m_sessions)

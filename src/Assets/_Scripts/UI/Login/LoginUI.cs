@@ -58,6 +58,14 @@ public class LoginUI : UIBase {
         
         Obj = transform.FindChild("Sprite_W88Login").gameObject;
         UIEventListener.Get(Obj).onClick = OnW88LoginBtClick;
+        UIEventListener.Get(transform.FindChild("Sprite_GuestLogin").gameObject).onClick = onGuestLoginBtClick;
+        m_objNORDETIALoginUI = transform.FindChild("Panel_NORDETIALogin").gameObject;
+        m_objNORDETIALoginBt = m_objNORDETIALoginUI.transform.FindChild("Sprite_LoginBt").gameObject;
+        UIEventListener.Get(m_objNORDETIALoginBt).onClick = onNORDETIAUiLoginBtClick;
+        m_objNORDETIARegBt = m_objNORDETIALoginUI.transform.FindChild("Sprite_RegisterBt").gameObject;
+        UIEventListener.Get(m_objNORDETIARegBt).onClick = onNORDETIAUiRegisterBtClick;
+        m_ipNORDETIAAccount = m_objNORDETIALoginUI.transform.FindChild("Input_Account").GetComponent<UIInput>();
+        m_ipNORDETIAPassword = m_objNORDETIALoginUI.transform.FindChild("Input_Password").GetComponent<UIInput>();
 
         //接金海UI
         if (!Global.Instance.ANDROIDUISHOW)
@@ -109,6 +117,7 @@ public class LoginUI : UIBase {
     void onGuestLoginBtClick(GameObject obj) {
         
         MonoSingleton<soundManager>.Instance.playNormalSound(soundEffectType.NormalButton, 1f);
+        sendGuestLogin();
     }
 
     //接金海登录
