@@ -5,7 +5,7 @@ namespace Player
     // What the scene files would say: which of the game's scripts sit on which object of each scene and prefab, and the
     // inspector fields they need. Scripts start in the order they are listed here. Content the scripts ask for and nobody
     // made is a blank placeholder (see the engine).
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string First = "loadScene1";
 
@@ -14,7 +14,21 @@ namespace Player
             Engine.RegisterScene("loadScene1", LoadScene1);
             Engine.RegisterScene("loginScene1", LoginScene1);
             Engine.RegisterScene("middleScene1", MiddleScene1);
+            RegisterLobby();
+            RegisterRoom();
+            RegisterGuide();
+            RegisterShop();
+            RegisterMail();
+            RegisterBank();
         }
+
+        // The scenes and prefabs of each area of the game, each in its own file.
+        static partial void RegisterLobby();
+        static partial void RegisterRoom();
+        static partial void RegisterGuide();
+        static partial void RegisterShop();
+        static partial void RegisterMail();
+        static partial void RegisterBank();
 
         // The object at a path of names from a root, made where the scene lacks it, with a script added.
         static T Put<T>(string path) where T : Component

@@ -7,8 +7,8 @@ using sg.gf.mina.Entity;
 
 namespace GameServer
 {
-    // A player as the server keeps it.
-    class Player
+    // A player as the server keeps it (each area of the game adds its own part).
+    partial class Player
     {
         public int Id;
         public string Nick;

@@ -32,7 +32,23 @@ namespace GameServer
             m_version = version;
             m_log = log;
             AddLoginKeys();
+            AddLobbyKeys();
+            AddRoomKeys();
+            AddToolKeys();
+            AddGuideKeys();
+            AddShopKeys();
+            AddMailKeys();
+            AddBankKeys();
         }
+
+        // The keys of each area of the game, each in its own file.
+        partial void AddLobbyKeys();
+        partial void AddRoomKeys();
+        partial void AddToolKeys();
+        partial void AddGuideKeys();
+        partial void AddShopKeys();
+        partial void AddMailKeys();
+        partial void AddBankKeys();
 
         public int Port
         {

@@ -81,7 +81,7 @@ public class SceneMgr {
         gameInfo.getInstance().CurrentState = gameConfig.GameState.OnLogin;
         NetMgr.GetSingletonPtr().SendQuitLogin();     
         if (obj != null)
-            Global.Instance.DelayDeactiveObj(obj, fTime);
+            Global.Instance.StartCoroutine(Global.Instance.DelayDeactiveObj(obj, fTime));
         EnterAsyncSceneByName("loginScene1");
     }
 
