@@ -16,6 +16,7 @@ namespace Player
             Engine.RegisterScene("middleScene1", MiddleScene1);
             RegisterLobby();
             RegisterRoom();
+            RegisterTools();
             RegisterGuide();
             RegisterShop();
             RegisterMail();
@@ -25,6 +26,7 @@ namespace Player
         // The scenes and prefabs of each area of the game, each in its own file.
         static partial void RegisterLobby();
         static partial void RegisterRoom();
+        static partial void RegisterTools();
         static partial void RegisterGuide();
         static partial void RegisterShop();
         static partial void RegisterMail();
@@ -79,13 +81,13 @@ namespace Player
             Put<sceneryLoops>("UI Root/middleScene/Scenery/ScrollView/Grid");
         }
 
-        // Shows a panel through the game's own UIMgr, by its own Show() where it has one.
+        // Shows a panel through the game's own UIMgr, by its own Show() (or ShowDlg()) where it has one (optional arguments at their defaults).
         public static void Open(string panel)
         {
             UIBase ui = Singleton<UIMgr>.Instance.GetPanelComponent(panel);
-            System.Reflection.MethodInfo show = ui.GetType().GetMethod("Show", System.Type.EmptyTypes);
+            System.Reflection.MethodInfo show = System.Array.Find(ui.GetType().GetMethods(), m => (m.Name == "Show" || m.Name == "ShowDlg") && System.Array.TrueForAll(m.GetParameters(), p => p.IsOptional));
             if (show != null)
-                show.Invoke(ui, null);
+                show.Invoke(ui, System.Array.ConvertAll(show.GetParameters(), p => p.DefaultValue));
             else
                 ui.SetVisible(true);
         }

@@ -14,15 +14,14 @@ namespace Tests
     [Collection("NetMgr")]
     public class NetTests
     {
-        // The next message the game would read, within 5 s.
+        // The next message of that type the game would read, within 5 s (the server's pushes in between are passed over).
         static Hashtable Next(MSGENTITY_TYPE type)
         {
             Hashtable table = null;
             for (int i = 0; i < 500; i++)
             {
-                if (NetMgr.GetSingletonPtr().GetOneNetRecvData(ref table))
+                if (NetMgr.GetSingletonPtr().GetOneNetRecvData(ref table) && (MSGENTITY_TYPE)table["type"] == type)
                 {
-                    Assert.Equal(type, (MSGENTITY_TYPE)table["type"]);
                     return table;
                 }
                 Thread.Sleep(10);

@@ -273,7 +273,9 @@ namespace GameServer
             login.awards = new MinaAward[0];
             login.isBind = player.Account != null ? 1 : 0;
             login.jjhgameid = player.Account != null ? player.Id.ToString() : "";
+            LobbyLogin(session, player, login);     // the card, the login award, the rooms' states (Lobby.cs)
             session.Reply(MSGENTITY_TYPE.MSGENTITY_TYPE_LOGIN, login, null);
+            SendItems(session, null);   // the bag (Mail.cs)
         }
     }
 }

@@ -107,7 +107,8 @@ namespace UnityEngine
         }
     }
 
-    // There is no Java side here: calls do nothing and return defaults.
+    // There is no Java side here: calls do nothing and return defaults (a call that asks the platform to act, e.g. to log in or pay,
+    // is only logged; the platform's answer comes back, if at all, as a UnitySendMessage: the Player's `call`).
     public class AndroidJavaObject
     {
         internal AndroidJavaObject()
@@ -116,6 +117,7 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            Debug.Log("Android bridge: " + methodName + "(" + string.Join(", ", args) + ")");
         }
 
         public T Call<T>(string methodName, params object[] args)

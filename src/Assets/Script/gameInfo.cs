@@ -655,7 +655,7 @@ public class gameInfo
     {
         mUserIsBind = 1;
         mUserSelf.PhoneNum = phone;
-        getInstance().NORDETIAGameId = string.Empty;
+        getInstance().NORDETIAGameId = iGameID.ToString();
 
         if (mMiddleScene != null)    //该值为NULL时banner场景还未切换过来
         {

@@ -368,7 +368,7 @@ public class Global : MonoBehaviour
 
     public void DoSDKLogoutCallback(string strParam)
     {
-        Singleton<SDKManager>.Instance.DoSDKLoginCallback(strParam);
+        Singleton<SDKManager>.Instance.DoSDKLogoutCallback(strParam);
 	}
 
 

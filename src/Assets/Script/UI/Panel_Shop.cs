@@ -100,6 +100,8 @@ public class Panel_Shop : UIBase
     public void Show(emShopTab emType = emShopTab.em_Shop_Coin)
     {
         LoadingUI.Instance.CloseLoading(LoadingTypeE.em_Type_Force);
+        SetVisible(true);
+        SendQueryShopLayout((int)emType);
         switch (emType)
         {
             case emShopTab.em_Shop_Coin:

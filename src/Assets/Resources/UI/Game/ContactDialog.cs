@@ -25,9 +25,9 @@ public class ContactDialogUI : UIBase
         UIEventListener.Get(closeButton).onClick = OnCloseClick;
 
         UILabel lbl = null;
-        lbl = this.transform.FindChild("Label_Mail").GetComponent<UILabel>();
-        lbl.text = "联系电话：00865550123456";
         lbl = this.transform.FindChild("Label_Phone").GetComponent<UILabel>();
+        lbl.text = "联系电话：00865550123456";
+        lbl = this.transform.FindChild("Label_Mail").GetComponent<UILabel>();
         lbl.text = "联系邮箱：service@contact.example";
         lbl = this.transform.FindChild("Label").GetComponent<UILabel>();
         lbl.text = Singleton<CSVLoadMgr>.Instance.m_stringCSV.GetString(10012);

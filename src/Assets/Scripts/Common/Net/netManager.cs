@@ -252,6 +252,10 @@ public class netManager : MonoSingleton<netManager>
                             mGameInfo.GameScene.updateUserInfo(mGameInfo.UserGameInfo.DeskIndex,
                                 gameConfig.userInfoChangeType.CoinChanged, deltaCoin);
                         }
+                        else if (mGameInfo.MiddleScene != null)
+                        {
+                            PersonalInfoUI.Instance.updateInfo();
+                        }
 
                         break;
                     case gameConfig.userInfoChangeType.DiamondChanged:
@@ -296,6 +300,7 @@ public class netManager : MonoSingleton<netManager>
                         break;
                     case gameConfig.userInfoChangeType.PearlNumChange:
                         mGameInfo.UserSelf.PearlNum = userdatareq.param1;
+                        Singleton<ExchangeDataMgr>.Instance.onSynPearlNumChange();
                         break;
                     case gameConfig.userInfoChangeType.TideStart:
 

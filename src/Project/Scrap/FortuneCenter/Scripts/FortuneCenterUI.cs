@@ -309,7 +309,7 @@ public class FortuneCenterUI : UIBase
         if (goldCoin >= count && count > 0)
         {
             LoadingUI.Instance.ShowLoading(Global.LoadingTipOutTime, LoadingTypeE.em_Type_Fortune);
-            NetMgr.GetSingletonPtr().SendFetchGold(count, "11");
+            NetMgr.GetSingletonPtr().SendFetchGold(count, m_InpBankPwd.value);
         }
     }
 

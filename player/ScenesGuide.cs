@@ -1,0 +1,97 @@
+using UnityEngine;
+
+namespace Player
+{
+    // The guide scene, guideScene: the room's skeleton under "UIGame2", with the guide's panel over it, one guided kind of
+    // fish on one path, and the room's prefabs (ScenesRoom.cs) for fish, batteries, bullets and coins.
+    public static partial class Scenes
+    {
+        static partial void RegisterGuide()
+        {
+            Engine.RegisterScene("guideScene", Guide);
+            // The warehouse (the room tools' panel), as far as the guide opens it: its grid and the template of its items.
+            Engine.RegisterPrefab("UI/wareHouseDialogUI", go =>
+            {
+                go.AddComponent<WareHouseDialogUI>().grid = go.transform.Find("frame/Scroll View/Grid").gameObject.AddComponent<UIGrid>();
+                go.transform.Find("frame/WeaponItem").gameObject.AddComponent<WeaponItem>();
+            });
+        }
+
+        static void Guide()
+        {
+            Camera main = Put<Camera>("Main Camera");
+            main.gameObject.tag = "MainCamera";
+            main.orthographicSize = 30f;
+            main.transform.position = new Vector3(0f, 600f, 0f);
+            main.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+            Put<CameraShake>("Main Camera");
+            // the camera that shows the highlighted fish over the guide's mask, and picks the fish to lock
+            Camera highlight = Put<Camera>("GuideCameras");
+            highlight.orthographicSize = main.orthographicSize;
+            highlight.transform.position = main.transform.position;
+            highlight.transform.eulerAngles = main.transform.eulerAngles;
+            highlight.cullingMask = 1 << LayerMask.NameToLayer("maskFish");
+
+            // Managers before the scripts that use them: GuideBulletManager.Start before GuideScene.Start,
+            // fishManager.Start before GuideFishControl.Start.
+            GuideBulletManager bullets = Put<GuideBulletManager>("GuideBulletManager");
+            GameObject[] batteries = new GameObject[Batteries];
+            for (int i = 0; i < Batteries; i++)
+                batteries[i] = Prefab("Room/battery" + i).gameObject;
+            bullets.batteryPrefab = batteries;
+            bullets.bulletPrefab = Prefabs("Room/bullet", Batteries);
+            bullets.fishNetPrefab = Prefabs("Room/fishNet", Batteries);
+
+            fishManager fish = Put<fishManager>("fishManager");
+            fish.fishTypes = Prefabs("Room/fish", FishKinds);
+            fish.fishDeadParti = Prefabs("Room/fishDead", 2);
+            animationManager animations = Put<animationManager>("animationManager");
+            animations.coinPrefab = Prefab("Room/coin");
+            animations.coinScorePrefab = Prefab("Room/coinScore");
+            animations.propPrefab = Prefab("Room/prop");
+            Put<GuideFishControl>("GuideFishControl");
+            // the guided fish's path (normalPaths[0]): it winds across the sea in three rows, so that the six fish the
+            // guide lets in (one every 3 s) are all on screen together
+            PathManager winding = Put<PathManager>("fishPath/middle/path0");
+            float[] xz = { -62f, 15f, 42f, 15f, 42f, 0f, -42f, 0f, -42f, -15f, 62f, -15f };
+            for (int i = 0; i < xz.Length / 2; i++)
+                winding.transform.Find("waypoint" + i).position = new Vector3(xz[2 * i], 0f, xz[2 * i + 1]);
+
+            UIRoot("UIGame2");
+            Engine.FindPath("UIGame2").transform.localScale = Vector3.one * (2f / 720f);
+            Engine.FindPath("UIGame2/Camera").GetComponent<Camera>().orthographicSize = 1f;
+            GuideScene scene = Put<GuideScene>("UIGame2/Camera");
+            GuideArea("areaSelf", new Vector3(-250f, -330f, 0f), 0f);
+            GuideArea("areaOtherLeft", new Vector3(-250f, -330f, 0f), 0f).SetActive(false);
+            GuideArea("areaOtherRight", new Vector3(250f, -330f, 0f), 0f);
+            GuideArea("area2", new Vector3(250f, 330f, 0f), 180f);
+            GuideArea("area3", new Vector3(-250f, 330f, 0f), 180f);
+            // the sea behind the fish: its press, release and click aim and fire
+            UIEventTrigger touch = Put<UIEventTrigger>("UIGame2/Camera/backCollider");
+            touch.onPress.Add(new EventDelegate(bullets, "pressBackCollider"));
+            touch.onRelease.Add(new EventDelegate(bullets, "releaseBackCollider"));
+            Put<UIButton>("UIGame2/Camera/backCollider").onClick.Add(new EventDelegate(bullets, "clickBackCollider"));
+            At("UIGame2/Camera/prop/attribute2/guide").gameObject.SetActive(false);
+
+            // the guide's panel: its tips and pointers start hidden, the welcome tip over the mask shows
+            Put<GuidePanelUI>("UIGame2/Camera/GuidePanel");
+            foreach (string tip in new[] { "HitTips", "ChangFishTips", "KillFishTips" })
+                At("UIGame2/Camera/GuidePanel/" + tip).gameObject.SetActive(false);
+            At("UIGame2/GuideCamera");
+            At("littleThingParent/changeBatteryParticle");
+        }
+
+        // A seat of the guide scene: the guide's pointers on the own one start hidden.
+        static GameObject GuideArea(string name, Vector3 position, float turn)
+        {
+            Transform area = At("UIGame2/Camera/" + name);
+            area.localPosition = position;
+            area.localEulerAngles = new Vector3(0f, 0f, turn);
+            area.Find("muzzle").localPosition = new Vector3(0f, 10f, 0f);
+            area.Find("muzzle/lockBar").gameObject.AddComponent<lockBarObject>().gameObject.SetActive(false);
+            foreach (string tip in new[] { "batterCoinTip", "batteryDiamondTip", "batterLevelUpTip", "batteryValueTip", "littleMask", "leftlittleMask", "rightlittleMask" })
+                area.Find(tip).gameObject.SetActive(false);
+            return area.gameObject;
+        }
+    }
+}
