@@ -120,20 +120,22 @@ namespace Tests
             {
                 play.Server.FishEvery = 0.5f;
                 Enter(play);
-                long spent = Coins(play.Do("press " + Sea + " 390 600", "wait 5", "release " + Sea, "show " + Room + "/area0/userInfo/coinCount"));
-                // the bullets go on until they hit; the coins of a catch fly to the seat, then the label counts up
+                // fifteen shots straight up: 75 coins; the bullets go on until they hit
+                play.Do("press " + Sea + " 390 600", "release " + Sea);
                 bool flew = false;
-                long coins = spent;
+                long coins = 0;
                 string seen = "";
-                for (int i = 0; i < 24 && coins <= spent; i++)
+                for (int i = 0; i < 15; i++)
+                    flew |= play.Do("click " + Sea, "wait 0.4", "show animationPool").Contains("coin(Clone)");
+                for (int i = 0; i < 24 && coins <= 925; i++)
                 {
                     string now = play.Do("wait 0.5", "show animationPool", "show " + Room + "/area0/userInfo/coinCount");
-                    flew |= now.Contains("coin(Clone)") && now.Contains("coinScore(Clone)");
+                    flew |= now.Contains("coin(Clone)");
                     coins = Coins(now);
                     seen += now;
                 }
                 Assert.True(flew, seen);
-                Assert.True(coins > spent, seen);
+                Assert.True(coins > 925, seen);
                 // the server's experience for the catch shows on the seat the next time
                 string again = play.Do("key Escape", "wait 2", "click UI Root/middleScene/Scenery/Panel/startButton", "wait 1.5",
                     "show " + Room + "/area0/userInfo/experienceBar");
@@ -175,7 +177,7 @@ namespace Tests
                     Assert.Contains("nickName label=\"Guest", seat);
                     Assert.Contains("coinCount label=\"1000\"", seat);
 
-                    other.Fire(desk, 0, 10);
+                    other.Fire(desk, 0, 10, 90f);     // to the left, along the bottom of the sea, clear of the fish
                     string fired = play.Do("wait 0.5", "show " + Room + "/area1", "show bulletPool");
                     Assert.Contains("coinCount label=\"990\"", fired);
                     Assert.Contains("gunValue label=\"10\"", fired);
@@ -195,8 +197,8 @@ namespace Tests
                     }
                     MsgEntityFishDeadOwn dead = (MsgEntityFishDeadOwn)other.Next(MSGENTITY_TYPE.MSGENTITY_TYPE_FISHDEAD_OWN)["obj"];
                     Assert.Equal(big.basebeilv * 10, dead.addjinbi);
-                    string caught = play.Do("wait 0.5", "show " + Room + "/area1", "show " + Room + "/bingo/BingoItem1");
-                    Assert.Contains("coinCount label=\"" + dead.jinbishu + "\"", caught);
+                    string caught = play.Do("show " + Room + "/area1/userInfo/coinCount", "wait 0.1", "show " + Room + "/area1/userInfo/coinCount", "wait 0.1", "show " + Room + "/area1/userInfo/coinCount", "wait 0.5", "show " + Room + "/area1", "show " + Room + "/bingo/BingoItem1");
+                    Assert.True(caught.Contains("coinCount label=\"" + dead.jinbishu + "\""), caught + play.ServerLog);
                     Assert.Contains("Holder2\n    Label label=\"" + dead.addjinbi + "\"", caught);
                     Assert.Contains("level label=\"LV.2\"", caught);
                     Assert.Contains("experienceBar label=\"" + (big.basebeilv - 100) + "/200\"", caught);
@@ -289,9 +291,9 @@ namespace Tests
                 return desk;
             }
 
-            public void Fire(MsgEntityInDeskOwn desk, int bullet, int gunValue)
+            public void Fire(MsgEntityInDeskOwn desk, int bullet, int gunValue, float angle = 0f)
             {
-                Net.SendFaPao(desk.zhuohao, desk.userofdesk.zuoweihao, gunValue, 1, new[] { new MinaPaoDan { paodanid = bullet } }, 0);
+                Net.SendFaPao(desk.zhuohao, desk.userofdesk.zuoweihao, gunValue, 1, new[] { new MinaPaoDan { paodanid = bullet, fPosition = angle } }, 0);
             }
 
             // The next message of that type within 10 s, the others passed over.

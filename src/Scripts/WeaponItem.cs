@@ -35,8 +35,8 @@ public class WeaponItem : MonoBehaviour {
 
 	public void Init(int id) {
         UIEventListener.Get(gameObject).onClick = WareHouseDialogUI.Instance.clickItem;
-        if (id > 0)
-            id++;
+        if (id == 1 || id == 2)
+            id = 3 - id;
         batteryType = id;
 
         AtlasMaster.Instance.AssignSprite(icon, HawkResource.Instance.GetWeaponIconName(id), true);

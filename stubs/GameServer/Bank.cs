@@ -1,7 +1,6 @@
 // Stand-in for the game's (Java) server, the bank, exchange centre and prize wheel keys: pearls, the bank balance,
 // the exchange stock and records of each player.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using MileZa.Net;
 using sg.gf.mina.Entity;

@@ -128,9 +128,9 @@ public class WareHouseDialogUI : UIBase
 
                 //1,2转换为 2,1 保持跟武器属性一致
                 int itemTransformIndex = i;
-                if (i > 0)
+                if (i == 1 || i == 2)
                 {
-                    itemTransformIndex = i + 1;
+                    itemTransformIndex = 3 - i;
                 }
                 newItem.name = "item" + itemTransformIndex;
             }

@@ -931,6 +931,7 @@ public class gameScene : MonoSingleton<gameScene>
 		}
 		mGameInfo.UserGameInfo.GunValue = gunArray[toIndex];
 		bulletManager.Instance.CurrentGunValue = gunArray[toIndex];
+		mArea.gunValue.text = gunArray[toIndex].ToString();
 		
 		//音效
 		soundManager.Instance.playNormalSound(soundEffectType.ChangeGunValue, 1.0f);
@@ -952,6 +953,7 @@ public class gameScene : MonoSingleton<gameScene>
 		}
 		mGameInfo.UserGameInfo.GunValue = gunArray[toIndex];
 		bulletManager.Instance.CurrentGunValue = gunArray[toIndex];
+		mArea.gunValue.text = gunArray[toIndex].ToString();
 		//音效
 		soundManager.Instance.playNormalSound(soundEffectType.ChangeGunValue, 1.0f);
 	}

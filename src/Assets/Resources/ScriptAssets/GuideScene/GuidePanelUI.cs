@@ -351,7 +351,7 @@ public class GuidePanelUI : MonoSingleton<GuidePanelUI>
         m_groupTip1.SetActive(false);
         StartCoroutine(ShowHight(quitButton, emGuideLayer.guide));
         ExiteTips.SetActive(true);
-        UIEventListener.Get(tipsMask).onClick -= OnExit;
+        UIEventListener.Get(MaskGO).onClick -= OnExit;
     }
     void ShowLevelUp()
     {
