@@ -3,18 +3,13 @@ using UnityEngine;
 namespace Player
 {
     // The guide scene, guideScene: the room's skeleton under "UIGame2", with the guide's panel over it, one guided kind of
-    // fish on one path, and the room's prefabs (ScenesRoom.cs) for fish, batteries, bullets and coins.
+    // fish on one path, and the room's prefabs (ScenesRoom.cs) for fish, batteries, bullets and coins. The warehouse and its
+    // upgrade dialog, which the guide opens, are the room tools' panels (ScenesTools.cs).
     public static partial class Scenes
     {
         static partial void RegisterGuide()
         {
             Engine.RegisterScene("guideScene", Guide);
-            // The warehouse (the room tools' panel), as far as the guide opens it: its grid and the template of its items.
-            Engine.RegisterPrefab("UI/wareHouseDialogUI", go =>
-            {
-                go.AddComponent<WareHouseDialogUI>().grid = go.transform.Find("frame/Scroll View/Grid").gameObject.AddComponent<UIGrid>();
-                go.transform.Find("frame/WeaponItem").gameObject.AddComponent<WeaponItem>();
-            });
         }
 
         static void Guide()
@@ -60,7 +55,7 @@ namespace Player
             UIRoot("UIGame2");
             Engine.FindPath("UIGame2").transform.localScale = Vector3.one * (2f / 720f);
             Engine.FindPath("UIGame2/Camera").GetComponent<Camera>().orthographicSize = 1f;
-            GuideScene scene = Put<GuideScene>("UIGame2/Camera");
+            Put<GuideScene>("UIGame2/Camera");
             GuideArea("areaSelf", new Vector3(-250f, -330f, 0f), 0f);
             GuideArea("areaOtherLeft", new Vector3(-250f, -330f, 0f), 0f).SetActive(false);
             GuideArea("areaOtherRight", new Vector3(250f, -330f, 0f), 0f);
@@ -77,7 +72,6 @@ namespace Player
             Put<GuidePanelUI>("UIGame2/Camera/GuidePanel");
             foreach (string tip in new[] { "HitTips", "ChangFishTips", "KillFishTips" })
                 At("UIGame2/Camera/GuidePanel/" + tip).gameObject.SetActive(false);
-            At("UIGame2/GuideCamera");
             At("littleThingParent/changeBatteryParticle");
         }
 

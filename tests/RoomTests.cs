@@ -197,8 +197,8 @@ namespace Tests
                     }
                     MsgEntityFishDeadOwn dead = (MsgEntityFishDeadOwn)other.Next(MSGENTITY_TYPE.MSGENTITY_TYPE_FISHDEAD_OWN)["obj"];
                     Assert.Equal(big.basebeilv * 10, dead.addjinbi);
-                    string caught = play.Do("show " + Room + "/area1/userInfo/coinCount", "wait 0.1", "show " + Room + "/area1/userInfo/coinCount", "wait 0.1", "show " + Room + "/area1/userInfo/coinCount", "wait 0.5", "show " + Room + "/area1", "show " + Room + "/bingo/BingoItem1");
-                    Assert.True(caught.Contains("coinCount label=\"" + dead.jinbishu + "\""), caught + play.ServerLog);
+                    string caught = play.Do("wait 0.5", "show " + Room + "/area1", "show " + Room + "/bingo/BingoItem1");
+                    Assert.True(Coins(caught) >= dead.jinbishu, caught);     // and what a level reached may add
                     Assert.Contains("Holder2\n    Label label=\"" + dead.addjinbi + "\"", caught);
                     Assert.Contains("level label=\"LV.2\"", caught);
                     Assert.Contains("experienceBar label=\"" + (big.basebeilv - 100) + "/200\"", caught);

@@ -306,7 +306,7 @@ namespace MileZa.Net
                 }
                 else if (TYPENAME_BYTE == className)
                 {
-                    os[i] = byte.Parse(data.ToString());
+                    os[i] = (byte)short.Parse(data.ToString());
                 }
                 else if (TYPENAME_SHORT == className)
                 {

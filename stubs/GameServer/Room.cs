@@ -234,7 +234,6 @@ namespace GameServer
                 player.Bullets.Remove((int)v[2]);
             }
             MinaFish[] hit = (MinaFish[])v[4];
-            m_log.WriteLine("DBG c4 " + v[2] + " n=" + v[3] + " " + string.Join(",", Array.ConvertAll(hit, h => h.nFishid + ":" + h.nFishType + (desk.Fish.ContainsKey(h.nFishid) ? "+" + desk.Fish[h.nFishid].Taken + "/" + desk.Fish[h.nFishid].Odds : "?"))));
             int expPercent = Math.Min(Math.Max((int)v[5], 100), 110);
             List<MinaFish> dead = new List<MinaFish>();
             long won = 0;
@@ -270,7 +269,6 @@ namespace GameServer
                 return;
             }
             player.Coins += won;
-            m_log.WriteLine("DBG dead " + dead.Count + " won " + won + " coins " + player.Coins);
 
             MsgEntityFishDeadOwn own = new MsgEntityFishDeadOwn();
             own.paovalue = bullet.Value;

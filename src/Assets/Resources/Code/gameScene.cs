@@ -1128,6 +1128,8 @@ public class gameScene : MonoSingleton<gameScene>
 			mGameInfo.UserGameInfo.MaxGunValue = (HawkResource.Instance.LoadWeaponFocus(levelOffset + mGameInfo.WeaponInfo[batteryType].Level).value);
 			mGameInfo.UserGameInfo.MinGunValue = gameConfig.GameData.WeaponMinGunValue[batteryType];
 			mGameInfo.UserGameInfo.GunValue = mGameInfo.UserGameInfo.MinGunValue;
+			bulletManager.Instance.CurrentGunValue = mGameInfo.UserGameInfo.GunValue;
+			mArea.gunValue.text = mGameInfo.UserGameInfo.GunValue.ToString();
 		}
 		
 		bulletManager.Instance.setBattery(mGameInfo.UserGameInfo.DeskIndex, batteryType);
