@@ -16,8 +16,8 @@ namespace Player
             Engine.RegisterScene("middleScene1", MiddleScene1);
             RegisterLobby();
             RegisterRoom();
-            RegisterGuide();
             RegisterTools();
+            RegisterGuide();
             RegisterShop();
             RegisterMail();
             RegisterBank();

@@ -104,11 +104,11 @@ namespace Player
             main.transform.position = new Vector3(0f, 600f, 0f);
             main.transform.eulerAngles = new Vector3(90f, 0f, 0f);
             Put<CameraShake>("Main Camera");
+            // the sea floor and its bubbles, which bulletManager turns for the seats at the top; a bubble rises across the
+            // sea under the fish (bubbleObject's own coordinates)
             At("Plane");
             for (int i = 0; i < 3; i++)
-            {
                 Put<bubbleObject>("bubble/bubble" + i).transform.position = new Vector3(-30f + i * 30f, -10f, -30f);
-            }
 
             // Managers before the scene that uses them: bulletManager.Start before gameScene.Start.
             bulletManager bullets = Put<bulletManager>("bulletManager");
@@ -161,8 +161,8 @@ namespace Player
             Put<UIButton>("UIGame1/Camera/backCollider").onClick.Add(new EventDelegate(bullets, "clickBackCollider"));
             Put<UIButton>("UIGame1/Camera/Menu/buttonBar/quitButton").onClick.Add(new EventDelegate(scene, "clickBack"));
 
+            // the tide's title and countdown (its children modelTitle, modelTip), and the paths of its fish
             tideFishManager tide = Put<tideFishManager>("UIGame1/Camera/tide");
-            Put<UILabel>("UIGame1/Camera/tide/modelTip");
             tide.largeFishPath = new[] { Row("fishPath/tide/large0", 0f, 0f, false) };
             tide.cruiseTidePaths = Rows("fishPath/tide/cruise", 5, 0f);
             tide.crossTidePaths = Rows("fishPath/tide/cross", 5, 15f);
@@ -182,6 +182,7 @@ namespace Player
                 }
 
             At("littleThingParent/changeBatteryParticle");
+            // the background of the scenery played (its three textures, materials named by TollgateMat.csv)
             BGEffect background = Put<BGEffect>("UIGame1/Camera/background");
             background.m_matBG = new Material[7];
             string[] materials = { "bg1", "bg2", "bg3", "bg4", "bg5", "caustics", "wave" };

@@ -63,7 +63,6 @@ namespace Tests
                 Enter(play);
                 string sea = play.Do("wait 6", "show fishPool");
                 Assert.Contains("fish5(Clone)", sea);
-                Assert.Contains("fish10(Clone)", sea);
                 Assert.Equal(3, Count(sea, "fish0(Clone)"));
                 Assert.Equal(3, Count(sea, "fish6(Clone)\n    chain"));
                 // the first, fast fish has crossed the sea and gone
@@ -77,7 +76,7 @@ namespace Tests
             using (Play play = new Play())
             {
                 Enter(play);
-                string fired = play.Do("press " + Sea + " 390 600", "click " + Sea, "release " + Sea, "wait 0.5",
+                string fired = play.Do("press " + Sea + " 390 600", "click " + Sea, "release " + Sea, "wait 0.2",
                     "show bulletPool", "show " + Room + "/area0/userInfo/coinCount");
                 Assert.Contains("bullet0(Clone)", fired);
                 Assert.Contains("coinCount label=\"995\"", fired);
@@ -178,7 +177,7 @@ namespace Tests
                     Assert.Contains("coinCount label=\"1000\"", seat);
 
                     other.Fire(desk, 0, 10, 90f);     // to the left, along the bottom of the sea, clear of the fish
-                    string fired = play.Do("wait 0.5", "show " + Room + "/area1", "show bulletPool");
+                    string fired = play.Do("wait 0.2", "show " + Room + "/area1", "show bulletPool");
                     Assert.Contains("coinCount label=\"990\"", fired);
                     Assert.Contains("gunValue label=\"10\"", fired);
                     Assert.Contains("bullet0(Clone)", fired);

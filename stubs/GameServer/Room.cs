@@ -77,7 +77,20 @@ namespace GameServer
             m_handlers["c3"] = Fire;
             m_handlers["c4"] = FishDead;
             m_handlers["c5"] = QuitDesk;
-            m_fishTimer = new Timer(delegate { lock (m_lock) Tick(); }, null, 100, 100);
+            m_fishTimer = new Timer(delegate
+            {
+                lock (m_lock)
+                {
+                    try
+                    {
+                        Tick();
+                    }
+                    catch (Exception e)
+                    {
+                        m_log.WriteLine("fish timer: " + e.Message);
+                    }
+                }
+            }, null, 100, 100);
         }
 
         // (scenery, battery): a seat at a desk of that scenery; the others there see the newcomer
@@ -218,6 +231,10 @@ namespace GameServer
         // 10 takes five hits); each dead fish pays its odds times the gun value of the bullet that killed it.
         void FishDead(Session session, object[] v)
         {
+            if (session.Player == null || session.Player.Desk == null)
+            {
+                return;     // a hit that trails the player's leaving
+            }
             if (!Seated(session, "c4", (int)v[0], (byte)v[1]))
             {
                 return;

@@ -185,9 +185,13 @@ namespace GameServer
         bool SpecialShot(Session session, object[] v)
         {
             Player player = session.Player;
-            if (player == null || player.Special == 0 || (int)v[2] != 0 || !Seated(session, "c3", (int)v[0], (byte)v[1]))
+            if (player == null || player.Special == 0 || (int)v[2] != 0)
             {
                 return false;
+            }
+            if (!Seated(session, "c3", (int)v[0], (byte)v[1]))
+            {
+                return true;
             }
             player.Items[player.Special] = player.ItemCount(player.Special) - 1;
             SendItems(session, new[] { player.Special });

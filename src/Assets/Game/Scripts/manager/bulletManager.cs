@@ -451,6 +451,11 @@ public class bulletManager : MonoSingleton<bulletManager>
         }
         float z = muzzles[ownDeskIndex].transform.localEulerAngles.z;
         handleSelfFire(z);
+        if (_isSuperWeaponFiring)
+        {
+            _isSuperWeaponFiring = false;
+            mGameScene.DischangeSpecialBattery();
+        }
     }
     /// <summary>
     /// 自己开炮的相关方法

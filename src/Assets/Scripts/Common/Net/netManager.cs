@@ -266,6 +266,10 @@ public class netManager : MonoSingleton<netManager>
                     case gameConfig.userInfoChangeType.LevelChanged:
 
                         mGameInfo.UserSelf.Level = (byte)userdatareq.param1;
+                        if (mGameInfo.CurrentState == gameConfig.GameState.OnGame)
+                        {
+                            mGameInfo.GameScene.updateUserInfo(mGameInfo.UserGameInfo.DeskIndex, type, (byte)userdatareq.param1);
+                        }
                         break;
 
                     case gameConfig.userInfoChangeType.ExperinenceChanged:
