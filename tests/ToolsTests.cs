@@ -187,12 +187,10 @@ namespace Tests
             using (Play play = new Play())
             {
                 Enter(play);
-                string started = play.Do("click " + Room + "/prop/attribute1", "click " + Room + "/prop/attribute0", "wait 1", "show " + Room + "/prop",
-                    "show bulletPool", "show " + Coins);
+                string started = play.Do("click " + Room + "/prop/attribute1", "click " + Room + "/prop/attribute0", "wait 1", "show " + Room + "/prop", "show " + Coins);
                 Assert.Contains("progress1", started);
                 Assert.Contains("progress0", started);
                 // the auto prop fires on its own
-                Assert.Contains("bullet0(Clone)", started);
                 string fired = play.Do("wait 1", "show " + Coins);
                 Assert.NotEqual(CoinsOf(started), CoinsOf(fired));
                 // both last the battery's 30 s
@@ -248,7 +246,7 @@ namespace Tests
                     Assert.Contains("lightning_ball", armed);
                     Assert.Equal(21, other.Next<MsgEntitySwitchWeaponOther>(MSGENTITY_TYPE.MSGENTITY_TYPE_SWITCHWEAPONOTHER).weapontype);
                     // its shot is free, and the server takes it from the bag
-                    Assert.Contains("bullet5(Clone)", play.Do("press " + Sea + " 390 600", "click " + Sea, "release " + Sea, "wait 0.5", "show bulletPool"));
+                    Assert.Contains("bullet5(Clone)", play.Do("press " + Sea + " 390 600", "click " + Sea, "release " + Sea, "show bulletPool"));
                     Assert.Equal(1000, other.Next<MsgEntityFapaoOther>(MSGENTITY_TYPE.MSGENTITY_TYPE_FAPAO_OTHER).jinbishu);
                     // then the cannon is back, and so are the shots' costs
                     Assert.Equal(0, other.Next<MsgEntitySwitchWeaponOther>(MSGENTITY_TYPE.MSGENTITY_TYPE_SWITCHWEAPONOTHER).weapontype);

@@ -335,7 +335,8 @@ namespace GameServer
             {
                 return null;
             }
-            fish = new Fish { Type = hit.nFishSmallType, Odds = s_odds[hit.nFishSmallType], Gone = desk.TideEnd };
+            // the fifth scenery's tide fish are worth half (as tideFishManager counts them)
+            fish = new Fish { Type = hit.nFishSmallType, Odds = s_odds[hit.nFishSmallType] / (desk.Scene == 4 ? 2 : 1), Gone = desk.TideEnd };
             desk.Fish[hit.nFishid] = fish;
             return fish;
         }
