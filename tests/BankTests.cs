@@ -19,12 +19,6 @@ namespace Tests
         const string WheelTips = Wheel + "/TurntableTipsDialog";
         const string Tip = "UI Root/Camera/TipDialogUI";
 
-        static Play Guest(Play play)
-        {
-            play.Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2");
-            return play;
-        }
-
         // A new player with a phone account whose password (the bank's too) is secret1.
         static Play Registered(Play play, string phone)
         {
@@ -57,7 +51,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                string real = Guest(play).Do("open ExchangeCenterUI", "wait 1", "show " + Exchange);
+                string real = play.Guest().Do("open ExchangeCenterUI", "wait 1", "show " + Exchange);
                 Assert.Contains("Sprite_DiamondBg\n    Label label=\"1000\"", real);
                 Assert.Contains("Label_Name label=\"10元话费\"", real);
                 Assert.Contains("Label label=\"剩余：5\"", real);
@@ -88,7 +82,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                Guest(play).Do("open ExchangeCenterUI", "wait 1", "click " + Exchange + "/obj_Tabs/Toggle_Virtual", "wait 1",
+                play.Guest().Do("open ExchangeCenterUI", "wait 1", "click " + Exchange + "/obj_Tabs/Toggle_Virtual", "wait 1",
                     "click " + Virtual + "/Img1/Button", "wait 1");
                 Assert.Contains("no active object at " + Exchange + "/Panel_Confirm", play.Do("show " + Exchange + "/Panel_Confirm"));
                 string after = play.Do("show " + Exchange);
@@ -176,7 +170,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                Guest(play).Do("click UI Root/Camera/MainMenuUI/Menu_Column/Button_bank", "wait 1",
+                play.Guest().Do("click UI Root/Camera/MainMenuUI/Menu_Column/Button_bank", "wait 1",
                     "input " + Deposit + "/Input_ConvertCharm 1000", "click " + Deposit + "/Button_exchange", "wait 1", "click " + Tip + "/ok");
                 Assert.Contains("账号尚未绑定", play.Do("input " + Coins + "/Input_AccessCoinInput 1", "input " + Coins + "/Input_BankPassword secret1",
                     "click " + Coins + "/Button_Fetch", "wait 1", "show " + Tip));
@@ -208,7 +202,7 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                string wheel = Guest(play).Do("open TurntableUI", "wait 1", "show " + Wheel);
+                string wheel = play.Guest().Do("open TurntableUI", "wait 1", "show " + Wheel);
                 Assert.Contains("Sprite_Text sprite=text_1000jinbi", wheel);
                 Assert.Contains("Sprite_Text sprite=text_yulei42", wheel);
 

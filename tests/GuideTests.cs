@@ -18,8 +18,7 @@ namespace Tests
         // A guest from the login screen to the lobby, the guide's dialog opened there.
         static string OpenDialog(Play play)
         {
-            play.Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2");
-            return play.Do("open GuideDialogUI", "show " + Dialog);
+            return play.Guest().Do("open GuideDialogUI", "show " + Dialog);
         }
 
         [Fact]

@@ -24,8 +24,8 @@ namespace Tests
         // A new guest in the lobby (the server offers it the first day's award).
         static Play Guest()
         {
-            Play play = new Play();
-            Assert.Contains("Sprite_GoldBg", play.Start().Do("wait 2", "click " + Camera + "LoginUI/Sprite_GuestLogin", "wait 2", "show " + Card));
+            Play play = new Play().Guest();
+            Assert.Contains("Sprite_GoldBg", play.Do("show " + Card));
             return play;
         }
 

@@ -26,8 +26,8 @@ namespace Tests
         // A new guest in the lobby.
         static Play Guest()
         {
-            Play play = new Play();
-            Assert.Contains("Sprite_GoldBg", play.Start().Do("wait 2", "click " + Camera + "LoginUI/Sprite_GuestLogin", "wait 2", "show " + Camera + "PersonalInfoUI"));
+            Play play = new Play().Guest();
+            Assert.Contains("Sprite_GoldBg", play.Do("show " + Camera + "PersonalInfoUI"));
             return play;
         }
 

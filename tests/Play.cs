@@ -42,6 +42,13 @@ namespace Tests
             return this;
         }
 
+        // Starts the Player on its new device and logs in as the device's guest: the lobby.
+        public Play Guest()
+        {
+            Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2");
+            return this;
+        }
+
         // Sends commands and returns what the Player printed for them once it has carried them out.
         public string Do(params string[] commands)
         {

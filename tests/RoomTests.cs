@@ -20,8 +20,7 @@ namespace Tests
         // A guest from the login screen to the room, its own seat shown.
         static string Enter(Play play)
         {
-            play.Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2");
-            return EnterFromLobby(play);
+            return EnterFromLobby(play.Guest());
         }
 
         static string EnterFromLobby(Play play)
@@ -94,7 +93,7 @@ namespace Tests
                 Engine.DataPath = Path.GetFullPath(play.Data);
                 string device = SystemInfo.deviceUniqueIdentifier;
                 Engine.DataPath = data;
-                using (Client client = new Client(play, device))
+                using (Other client = new Other(play, device))
                 {
                     MsgEntityInDeskOwn desk = client.Sit();
                     for (int i = 0; i < 100; i++)
@@ -167,7 +166,7 @@ namespace Tests
             {
                 play.Server.FishEvery = 0.5f;
                 Enter(play);
-                using (Client other = new Client(play, "room-other"))
+                using (Other other = new Other(play, "room-other"))
                 {
                     MsgEntityInDeskOwn desk = other.Sit();
                     Assert.Equal(1, desk.userofdesk.zuoweihao);
@@ -215,8 +214,8 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                play.Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2");
-                using (Client other = new Client(play, "room-first"))
+                play.Guest();
+                using (Other other = new Other(play, "room-first"))
                 {
                     other.Sit();
                     // the Player takes the second seat, bottom right
@@ -237,7 +236,7 @@ namespace Tests
         public void TheServerRefusesSeatsAndShotsItCannotAllow()
         {
             using (Play play = new Play())
-            using (Client client = new Client(play, "room-rules"))
+            using (Other client = new Other(play, "room-rules"))
             {
                 client.Net.SendInDesk(1, 0);        // the second scenery asks for level 10
                 Assert.Equal((byte)LOCAL_ERROR_CODE.EC_Userlevel_NotEnough, client.Error());
@@ -264,68 +263,6 @@ namespace Tests
                 MsgEntityFishDeadOwn dead = (MsgEntityFishDeadOwn)client.Next(MSGENTITY_TYPE.MSGENTITY_TYPE_FISHDEAD_OWN)["obj"];
                 Assert.Equal(100, dead.addjinbi);
                 Assert.Equal(1000 - 30 + 100, dead.jinbishu);
-            }
-        }
-
-        // Another client: the game's own NetMgr in this process, as another device, logged in as its guest.
-        sealed class Client : IDisposable
-        {
-            public readonly NetMgr Net = NetMgr.GetSingletonPtr();
-
-            public Client(Play play, string device)
-            {
-                Net.StartNet(device, "127.0.0.1", play.Server.Port);
-                Next(MSGENTITY_TYPE.MSGENTITY_TYPE_CONNECT);
-                Net.SendClientInfo(device, "a03");
-                Net.SendLogin();
-                Next(MSGENTITY_TYPE.MSGENTITY_TYPE_LOGIN);
-            }
-
-            // A seat at a desk of the first scenery, with battery 0; its fish start coming.
-            public MsgEntityInDeskOwn Sit()
-            {
-                Net.SendInDesk(0, 0);
-                MsgEntityInDeskOwn desk = (MsgEntityInDeskOwn)Next(MSGENTITY_TYPE.MSGENTITY_TYPE_INDESKOWN)["obj"];
-                Net.SendInDeskOk(desk.zhuohao, desk.userofdesk.zuoweihao);
-                return desk;
-            }
-
-            public void Fire(MsgEntityInDeskOwn desk, int bullet, int gunValue, float angle = 0f)
-            {
-                Net.SendFaPao(desk.zhuohao, desk.userofdesk.zuoweihao, gunValue, 1, new[] { new MinaPaoDan { paodanid = bullet, fPosition = angle } }, 0);
-            }
-
-            // The next message of that type within 10 s, the others passed over.
-            public Hashtable Next(MSGENTITY_TYPE type)
-            {
-                Hashtable table = null;
-                for (int i = 0; i < 1000; i++)
-                {
-                    while (Net.GetOneNetRecvData(ref table))
-                        if ((MSGENTITY_TYPE)table["type"] == type)
-                            return table;
-                    Thread.Sleep(10);
-                }
-                throw new TimeoutException("no " + type);
-            }
-
-            // The last of the next n messages of that type.
-            public Hashtable Last(MSGENTITY_TYPE type, int n)
-            {
-                Hashtable table = null;
-                for (int i = 0; i < n; i++)
-                    table = Next(type);
-                return table;
-            }
-
-            public byte Error()
-            {
-                return ((MsgEntityException)Next(MSGENTITY_TYPE.MSGENTITY_TYPE_EXCEPTION)["obj"]).type;
-            }
-
-            public void Dispose()
-            {
-                Net.StopNet();
             }
         }
     }

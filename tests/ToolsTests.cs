@@ -25,8 +25,7 @@ namespace Tests
         // A guest from the login screen to the lobby.
         static Play Lobby(Play play)
         {
-            play.Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2");
-            return play;
+            return play.Guest();
         }
 
         // From the lobby to the room, with pearls exchanged for 100000 coins as many times as asked first.
@@ -110,7 +109,7 @@ namespace Tests
             using (Play play = new Play())
             {
                 Enter(play, 1);
-                using (Other other = new Other(play))
+                using (Other other = new Other(play, "tools-" + Guid.NewGuid().ToString("N")).Seated())
                 {
                     play.Do("click " + Seat + "/addGun", "click " + Room + "/Menu/buttonBar/wareHouseButton", "click " + Cards + "item1/buttonBg",
                         "click " + WareHouse + "/dialogPanel/purchaseDialog/Sprite_ok", "wait 1");
@@ -159,7 +158,7 @@ namespace Tests
             {
                 play.Server.FishEvery = 0.5f;
                 Enter(play);
-                using (Other other = new Other(play))
+                using (Other other = new Other(play, "tools-" + Guid.NewGuid().ToString("N")).Seated())
                 {
                     string locked = play.Do("wait 1", "click " + Room + "/prop/attribute2", "wait 0.5", "show " + Seat + "/muzzle", "show fishPool");
                     Assert.Contains("lockBar", locked);
@@ -212,7 +211,7 @@ namespace Tests
             using (Play play = new Play())
             {
                 EnterWithGift(play);
-                using (Other other = new Other(play))
+                using (Other other = new Other(play, "tools-" + Guid.NewGuid().ToString("N")).Seated())
                 {
                     string menu = play.Do("click " + Room + "/prop/Bomb/BombButton", "show " + Room + "/prop/Bomb");
                     Assert.Contains("Bomb0 sprite=yulei41\n      SpriteNumBg\n        LabelNum label=\"3\"", menu);
@@ -235,7 +234,7 @@ namespace Tests
             using (Play play = new Play())
             {
                 EnterWithGift(play);
-                using (Other other = new Other(play))
+                using (Other other = new Other(play, "tools-" + Guid.NewGuid().ToString("N")).Seated())
                 {
                     string list = play.Do("open SuperWeaponUI", "show " + Room + "/SuperWeaponUI/SuperWeaponDialog/Items");
                     Assert.Contains("Sprite_Name sprite=name_chaonengpao", list);
@@ -262,7 +261,7 @@ namespace Tests
             using (Play play = new Play())
             {
                 Enter(play);
-                using (Other other = new Other(play))
+                using (Other other = new Other(play, "tools-" + Guid.NewGuid().ToString("N")).Seated())
                 {
                     play.Do("click " + Room + "/Menu/buttonBar/chatButton", "input " + Chat + "/input hello all", "click " + Chat + "/send", "wait 0.5");
                     MsgEntityChatinfo heard = other.Next<MsgEntityChatinfo>(MSGENTITY_TYPE.MSGENTITY_TYPE_CHATINFO);
@@ -342,7 +341,7 @@ namespace Tests
         public void TheServerRefusesToolsThePlayerCannotPayOrDoesNotOwn()
         {
             using (Play play = new Play())
-            using (Other client = new Other(play, false))
+            using (Other client = new Other(play, "tools-" + Guid.NewGuid().ToString("N")))
             {
                 client.Net.SendPayCommodity(2, 1);
                 Assert.Equal((byte)LOCAL_ERROR_CODE.EC_Jinbi_NotEnough, client.Error());
@@ -377,62 +376,6 @@ namespace Tests
                 // a shot at gun value 0 without a special battery is the room's, which refuses it
                 client.Net.SendFaPao(client.Desk.zhuohao, 0, 0, 1, new[] { new MinaPaoDan() }, 0);
                 Assert.Equal((byte)LOCAL_ERROR_CODE.EC_Paovalue_ERROR, client.Error());
-            }
-        }
-
-        // Another player: the game's own NetMgr in this process, as another device, logged in as its guest (seated
-        // at the Player's table unless asked not to).
-        sealed class Other : IDisposable
-        {
-            public readonly NetMgr Net = NetMgr.GetSingletonPtr();
-            public MsgEntityInDeskOwn Desk;
-
-            public Other(Play play, bool sit = true)
-            {
-                string device = "tools-" + Guid.NewGuid().ToString("N");
-                Net.StartNet(device, "127.0.0.1", play.Server.Port);
-                Next(MSGENTITY_TYPE.MSGENTITY_TYPE_CONNECT);
-                Net.SendClientInfo(device, "a03");
-                Net.SendLogin();
-                Next(MSGENTITY_TYPE.MSGENTITY_TYPE_LOGIN);
-                if (sit)
-                    Sit();
-            }
-
-            public void Sit()
-            {
-                Net.SendInDesk(0, 0);
-                Desk = Next<MsgEntityInDeskOwn>(MSGENTITY_TYPE.MSGENTITY_TYPE_INDESKOWN);
-                Net.SendInDeskOk(Desk.zhuohao, Desk.userofdesk.zuoweihao);
-            }
-
-            // The next message of that type within 10 s, the others passed over.
-            public Hashtable Next(MSGENTITY_TYPE type)
-            {
-                Hashtable table = null;
-                for (int i = 0; i < 1000; i++)
-                {
-                    while (Net.GetOneNetRecvData(ref table))
-                        if ((MSGENTITY_TYPE)table["type"] == type)
-                            return table;
-                    Thread.Sleep(10);
-                }
-                throw new TimeoutException("no " + type);
-            }
-
-            public T Next<T>(MSGENTITY_TYPE type)
-            {
-                return (T)Next(type)["obj"];
-            }
-
-            public byte Error()
-            {
-                return Next<MsgEntityException>(MSGENTITY_TYPE.MSGENTITY_TYPE_EXCEPTION).type;
-            }
-
-            public void Dispose()
-            {
-                Net.StopNet();
             }
         }
     }
