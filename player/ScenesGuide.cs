@@ -14,12 +14,7 @@ namespace Player
 
         static void Guide()
         {
-            Camera main = Put<Camera>("Main Camera");
-            main.gameObject.tag = "MainCamera";
-            main.orthographicSize = 30f;
-            main.transform.position = new Vector3(0f, 600f, 0f);
-            main.transform.eulerAngles = new Vector3(90f, 0f, 0f);
-            Put<CameraShake>("Main Camera");
+            Camera main = SeaCamera();
             // the camera that shows the highlighted fish over the guide's mask, and picks the fish to lock
             Camera highlight = Put<Camera>("GuideCameras");
             highlight.orthographicSize = main.orthographicSize;
@@ -30,10 +25,7 @@ namespace Player
             // Managers before the scripts that use them: GuideBulletManager.Start before GuideScene.Start,
             // fishManager.Start before GuideFishControl.Start.
             GuideBulletManager bullets = Put<GuideBulletManager>("GuideBulletManager");
-            GameObject[] batteries = new GameObject[Batteries];
-            for (int i = 0; i < Batteries; i++)
-                batteries[i] = Prefab("Room/battery" + i).gameObject;
-            bullets.batteryPrefab = batteries;
+            bullets.batteryPrefab = BatteryPrefabs();
             bullets.bulletPrefab = Prefabs("Room/bullet", Batteries);
             bullets.fishNetPrefab = Prefabs("Room/fishNet", Batteries);
 
@@ -52,9 +44,7 @@ namespace Player
             for (int i = 0; i < xz.Length / 2; i++)
                 winding.transform.Find("waypoint" + i).position = new Vector3(xz[2 * i], 0f, xz[2 * i + 1]);
 
-            UIRoot("UIGame2");
-            Engine.FindPath("UIGame2").transform.localScale = Vector3.one * (2f / 720f);
-            Engine.FindPath("UIGame2/Camera").GetComponent<Camera>().orthographicSize = 1f;
+            SeaUIRoot("UIGame2");
             Put<GuideScene>("UIGame2/Camera");
             GuideArea("areaSelf", new Vector3(-250f, -330f, 0f), 0f);
             GuideArea("areaOtherLeft", new Vector3(-250f, -330f, 0f), 0f).SetActive(false);
@@ -62,10 +52,7 @@ namespace Player
             GuideArea("area2", new Vector3(250f, 330f, 0f), 180f);
             GuideArea("area3", new Vector3(-250f, 330f, 0f), 180f);
             // the sea behind the fish: its press, release and click aim and fire
-            UIEventTrigger touch = Put<UIEventTrigger>("UIGame2/Camera/backCollider");
-            touch.onPress.Add(new EventDelegate(bullets, "pressBackCollider"));
-            touch.onRelease.Add(new EventDelegate(bullets, "releaseBackCollider"));
-            Put<UIButton>("UIGame2/Camera/backCollider").onClick.Add(new EventDelegate(bullets, "clickBackCollider"));
+            WireSea("UIGame2/Camera/backCollider", bullets);
             At("UIGame2/Camera/prop/attribute2/guide").gameObject.SetActive(false);
 
             // the guide's panel: its tips and pointers start hidden, the welcome tip over the mask shows
@@ -78,11 +65,7 @@ namespace Player
         // A seat of the guide scene: the guide's pointers on the own one start hidden.
         static GameObject GuideArea(string name, Vector3 position, float turn)
         {
-            Transform area = At("UIGame2/Camera/" + name);
-            area.localPosition = position;
-            area.localEulerAngles = new Vector3(0f, 0f, turn);
-            area.Find("muzzle").localPosition = new Vector3(0f, 10f, 0f);
-            area.Find("muzzle/lockBar").gameObject.AddComponent<lockBarObject>().gameObject.SetActive(false);
+            Transform area = Area("UIGame2/Camera/" + name, position, turn).transform;
             foreach (string tip in new[] { "batterCoinTip", "batteryDiamondTip", "batterLevelUpTip", "batteryValueTip", "littleMask", "leftlittleMask", "rightlittleMask" })
                 area.Find(tip).gameObject.SetActive(false);
             return area.gameObject;

@@ -98,12 +98,7 @@ namespace Player
 
         static void GameScene1()
         {
-            Camera main = Put<Camera>("Main Camera");
-            main.gameObject.tag = "MainCamera";
-            main.orthographicSize = 30f;
-            main.transform.position = new Vector3(0f, 600f, 0f);
-            main.transform.eulerAngles = new Vector3(90f, 0f, 0f);
-            Put<CameraShake>("Main Camera");
+            SeaCamera();
             // the sea floor and its bubbles, which bulletManager turns for the seats at the top; a bubble rises across the
             // sea under the fish (bubbleObject's own coordinates)
             At("Plane");
@@ -112,10 +107,7 @@ namespace Player
 
             // Managers before the scene that uses them: bulletManager.Start before gameScene.Start.
             bulletManager bullets = Put<bulletManager>("bulletManager");
-            GameObject[] batteries = new GameObject[Batteries];
-            for (int i = 0; i < Batteries; i++)
-                batteries[i] = Prefab("Room/battery" + i).gameObject;
-            bullets.batteryPrefab = batteries;
+            bullets.batteryPrefab = BatteryPrefabs();
             bullets.bulletPrefab = Prefabs("Room/bullet", Batteries);
             bullets.fishNetPrefab = Prefabs("Room/fishNet", Batteries);
             bullets.specialBombParticlePrefab = new[] { Prefab("Room/lightning"), Prefab("Room/bombWave"), Prefab("Room/bombBlast") };
@@ -138,9 +130,7 @@ namespace Player
             textures.oriTex = new Texture2D[FishKinds];
             textures.goldTex = new Texture2D[FishKinds];
 
-            UIRoot("UIGame1");
-            Engine.FindPath("UIGame1").transform.localScale = Vector3.one * (2f / 720f);
-            Engine.FindPath("UIGame1/Camera").GetComponent<Camera>().orthographicSize = 1f;
+            SeaUIRoot("UIGame1");
             gameScene scene = Put<gameScene>("UIGame1/Camera");
             scene.bingoControl = Put<UIBingoControl>("UIGame1/Camera/bingo");
             for (int i = 0; i < 4; i++)
@@ -149,16 +139,13 @@ namespace Player
                 At("UIGame1/Camera/bingo/BingoItem" + i + "/Holder2").gameObject.SetActive(false);
             }
             // the seats: areaSelf takes the place of the left or right one below; 2 and 3 face down from the top
-            Area("areaSelf", new Vector3(-250f, -330f, 0f), 0f);
-            Area("areaOtherLeft", new Vector3(-250f, -330f, 0f), 0f).SetActive(false);
-            Area("areaOtherRight", new Vector3(250f, -330f, 0f), 0f).SetActive(false);
-            Area("area2", new Vector3(250f, 330f, 0f), 180f);
-            Area("area3", new Vector3(-250f, 330f, 0f), 180f);
+            Area("UIGame1/Camera/areaSelf", new Vector3(-250f, -330f, 0f), 0f);
+            Area("UIGame1/Camera/areaOtherLeft", new Vector3(-250f, -330f, 0f), 0f).SetActive(false);
+            Area("UIGame1/Camera/areaOtherRight", new Vector3(250f, -330f, 0f), 0f).SetActive(false);
+            Area("UIGame1/Camera/area2", new Vector3(250f, 330f, 0f), 180f);
+            Area("UIGame1/Camera/area3", new Vector3(-250f, 330f, 0f), 180f);
             // the sea behind the fish: its press, release and click aim and fire
-            UIEventTrigger touch = Put<UIEventTrigger>("UIGame1/Camera/backCollider");
-            touch.onPress.Add(new EventDelegate(bullets, "pressBackCollider"));
-            touch.onRelease.Add(new EventDelegate(bullets, "releaseBackCollider"));
-            Put<UIButton>("UIGame1/Camera/backCollider").onClick.Add(new EventDelegate(bullets, "clickBackCollider"));
+            WireSea("UIGame1/Camera/backCollider", bullets);
             Put<UIButton>("UIGame1/Camera/Menu/buttonBar/quitButton").onClick.Add(new EventDelegate(scene, "clickBack"));
 
             // the tide's title and countdown (its children modelTitle, modelTip), and the paths of its fish
@@ -190,10 +177,48 @@ namespace Player
                 background.m_matBG[i] = Resources.Load<Material>("Room/" + materials[i]);
         }
 
-        // A seat: its muzzle turns the battery; the lock bar over it starts hidden.
-        static GameObject Area(string name, Vector3 position, float turn)
+        // The camera over the sea, looking down; CameraShake shakes it (the guide scene's too).
+        static Camera SeaCamera()
         {
-            Transform area = At("UIGame1/Camera/" + name);
+            Camera main = Put<Camera>("Main Camera");
+            main.gameObject.tag = "MainCamera";
+            main.orthographicSize = 30f;
+            main.transform.position = new Vector3(0f, 600f, 0f);
+            main.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+            Put<CameraShake>("Main Camera");
+            return main;
+        }
+
+        // The batteries' prefabs, by type.
+        static GameObject[] BatteryPrefabs()
+        {
+            GameObject[] batteries = new GameObject[Batteries];
+            for (int i = 0; i < Batteries; i++)
+                batteries[i] = Prefab("Room/battery" + i).gameObject;
+            return batteries;
+        }
+
+        // A room's UI root (UIGame1, or the guide's UIGame2), scaled as NGUI scales it for a 720 high screen.
+        static void SeaUIRoot(string root)
+        {
+            UIRoot(root);
+            Engine.FindPath(root).transform.localScale = Vector3.one * (2f / 720f);
+            Engine.FindPath(root + "/Camera").GetComponent<Camera>().orthographicSize = 1f;
+        }
+
+        // The sea behind the fish: its press, release and click aim and fire.
+        static void WireSea(string path, MonoBehaviour bullets)
+        {
+            UIEventTrigger touch = Put<UIEventTrigger>(path);
+            touch.onPress.Add(new EventDelegate(bullets, "pressBackCollider"));
+            touch.onRelease.Add(new EventDelegate(bullets, "releaseBackCollider"));
+            Put<UIButton>(path).onClick.Add(new EventDelegate(bullets, "clickBackCollider"));
+        }
+
+        // A seat: its muzzle turns the battery; the lock bar over it starts hidden.
+        static GameObject Area(string path, Vector3 position, float turn)
+        {
+            Transform area = At(path);
             area.localPosition = position;
             area.localEulerAngles = new Vector3(0f, 0f, turn);
             area.Find("muzzle").localPosition = new Vector3(0f, 10f, 0f);

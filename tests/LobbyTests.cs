@@ -21,14 +21,6 @@ namespace Tests
         const string Bind = Camera + "Panel_BindNORDETIA";
         const string Tip = Camera + "TipDialogUI";
 
-        // A new guest in the lobby (the server offers it the first day's award).
-        static Play Guest()
-        {
-            Play play = new Play().Guest();
-            Assert.Contains("Sprite_GoldBg", play.Do("show " + Card));
-            return play;
-        }
-
         // Another player logged in as a guest on its own device, with the day's award taken.
         static GFSocket OtherGuest(Play play, string device)
         {
@@ -54,7 +46,7 @@ namespace Tests
         [Fact]
         public void LobbyShowsTheCardTheRoomsByTheServersStatesAndTheMenusColumns()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string lobby = play.Do("show " + Card, "show " + Menu, "show UI Root/middleScene");
                 Assert.Contains("Sprite_Head sprite=avatar0", lobby);
@@ -80,7 +72,7 @@ namespace Tests
         [Fact]
         public void ProfileSavesNicknameSexAndAvatarAtTheServerAndRefusesAShortNickname()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string tip = play.Do("click " + Card + "/Sprite_NameBg/Sprite_Head", "input " + Profile + "/Sprite_NameBg abc",
                     "click " + Profile + "/Button_Save", "wait 0.3", "show " + Tip);
@@ -103,7 +95,7 @@ namespace Tests
         [Fact]
         public void DailyAwardAddsItsCoinsOnceADay()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string offered = play.Do("show " + Award);
                 Assert.Contains("Label_Num label=\"30金币\"", offered);
@@ -123,7 +115,7 @@ namespace Tests
         [Fact]
         public void RanksListThePlayersInOrderWithTheOwnPlaceOrNotRanked()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 // 20 others with the award's coins: the player (Guest1001) is 21st by coins, first by level (the oldest of equals)
                 List<GFSocket> others = new List<GFSocket>();
@@ -149,7 +141,7 @@ namespace Tests
         [Fact]
         public void SettingsAreSavedOnCloseAndReadBackAtTheNextStart()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string set = Camera + "SetDialogUI";
                 play.Do("click " + Menu + "/Button_Menu", "wait 0.5", "click " + Menu + "/Menu_Row/Button_Set",
@@ -171,7 +163,7 @@ namespace Tests
         [Fact]
         public void HelpFillsTheFishWeaponAndPropPagesFromTheInstructionTable()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string help = Camera + "InstructDialogUI";
                 string fish = play.Do("click " + Menu + "/Button_Menu", "wait 0.5", "click " + Menu + "/Menu_Row/Button_Help", "show " + help);
@@ -189,7 +181,7 @@ namespace Tests
         [Fact]
         public void ServiceOpensTheWebViewAndDepositHandsItsUrlOn()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string service = play.Do("click " + Menu + "/Button_Menu", "wait 0.5", "click " + Menu + "/Menu_Row/Button_Service",
                     "show " + Camera + "WebViewUI");
@@ -202,7 +194,7 @@ namespace Tests
         [Fact]
         public void GuestBindsAnAccountAndTheCardShowsItsId()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string card = play.Do("open Panel_BindNORDETIA", "input " + Bind + "/Input_Account fisher1", "input " + Bind + "/Input_Password secret1",
                     "click " + Bind + "/Sprite_SumitBt", "wait 1", "show " + Camera.TrimEnd('/'));
@@ -216,7 +208,7 @@ namespace Tests
         [Fact]
         public void BindingRefusesAShortAccountAndASecondBinding()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string shortAccount = play.Do("open Panel_BindNORDETIA", "input " + Bind + "/Input_Account abc", "input " + Bind + "/Input_Password secret1",
                     "click " + Bind + "/Sprite_SumitBt", "wait 0.5", "show " + Tip, "show " + Card + "/Sprite_IDBg");
@@ -232,7 +224,7 @@ namespace Tests
         [Fact]
         public void ContactDialogShowsThePhoneAndTheMailEachInItsLabel()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string contact = play.Do("open ContactDialogUI", "show " + Camera + "ContactDialogUI");
                 Assert.Contains("Label_Phone label=\"联系电话：", contact);
@@ -243,7 +235,7 @@ namespace Tests
         [Fact]
         public void EscapeLeavesTheLobbyAndTheDeviceNoLongerLogsInOnItsOwn()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 Assert.Contains("Sprite_GuestLogin", play.Do("key Escape", "wait 2", "show " + Camera + "LoginUI"));
                 play.Quit();

@@ -23,14 +23,6 @@ namespace Tests
         const string Redeem = Camera + "Panel_RedeemCode";
         const string Tip = Camera + "TipDialogUI";
 
-        // A new guest in the lobby.
-        static Play Guest()
-        {
-            Play play = new Play().Guest();
-            Assert.Contains("Sprite_GoldBg", play.Do("show " + Camera + "PersonalInfoUI"));
-            return play;
-        }
-
         // Takes the starter gift's attachments (the second mail) into the bag.
         static void TakeStarterGift(Play play)
         {
@@ -60,7 +52,7 @@ namespace Tests
         [Fact]
         public void MailboxListsTheMailsMarksUnreadOnesShowsTheOpenedOneAndDeletes()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 Assert.Contains("Sprite_RedPoint", play.Do("show " + MailButton));
                 string list = play.Do("click " + MailButton, "wait 0.5", "show " + Rows);
@@ -95,7 +87,7 @@ namespace Tests
         [Fact]
         public void GetAddsTheAttachmentsOnceAndTakingThemAgainIsRefused()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string mail = play.Do("click " + MailButton, "wait 0.5", "click " + Rows + "Template2",
                     "click " + Mail + "/Sprite_GetBt", "click " + Mail + "/Sprite_GetBt", "wait 0.5", "show " + Tip, "show " + Mail);
@@ -112,7 +104,7 @@ namespace Tests
         [Fact]
         public void BagListsTheItemsWithTheirCountsAndDescriptions()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 Assert.Contains("Label_NoMailTips label=\"背包里还没有物品\"", play.Do("open BagDialogUI", "show " + Bag));
                 play.Do("click " + Bag + "/Sprite_CloseBtn");
@@ -127,7 +119,7 @@ namespace Tests
         [Fact]
         public void GivingItemsToAMailboxIdShowsTheNicknameAndMovesThemIntoTheOthersMailbox()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 MessageControl messages = new MessageControl();
                 GFSocket other = new GFSocket(null, messages, "mail-other", "127.0.0.1", play.Server.Port);
@@ -160,7 +152,7 @@ namespace Tests
         [Fact]
         public void MalformedOrUnknownMailboxIdsAreRefusedAndASuperWeaponGiftLowersItsCount()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 TakeStarterGift(play);
                 string one = Bag + "/Sprite_OneInfo/";
@@ -189,7 +181,7 @@ namespace Tests
         [Fact]
         public void SellingSomeThenAllOfASuperWeaponPaysItsPriceAndLowersTheCount()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 TakeStarterGift(play);
                 string sale = Super + "/SaleDialog/";
@@ -211,7 +203,7 @@ namespace Tests
         [Fact]
         public void RedeemCodeGivesItsGiftAndSaysSo()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string redeemed = play.Do("open Panel_RedeemCode", "input " + Redeem + "/Sprite_Bg/Input_Code FISH2016",
                     "input " + Redeem + "/Sprite_Bg/Input_Password 888888", "click " + Redeem + "/Sprite_CenterBt", "wait 0.5", "show " + Tip);
@@ -223,7 +215,7 @@ namespace Tests
         [Fact]
         public void RedeemCodeAlreadyRedeemedWrongOrUsedUpShowsEachResultsText()
         {
-            using (Play play = Guest())
+            using (Play play = new Play().Guest())
             {
                 string code = Redeem + "/Sprite_Bg/Input_Code ", password = Redeem + "/Sprite_Bg/Input_Password ", send = "click " + Redeem + "/Sprite_CenterBt";
                 play.Do("open Panel_RedeemCode", "input " + code + "FISH2016", "input " + password + "888888", send, "wait 0.5");

@@ -42,10 +42,11 @@ namespace Tests
             return this;
         }
 
-        // Starts the Player on its new device and logs in as the device's guest: the lobby.
+        // Starts the Player on its new device and logs in as the device's guest: the lobby, its player card shown.
         public Play Guest()
         {
-            Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2");
+            string card = Start().Do("wait 2", "click UI Root/Camera/LoginUI/Sprite_GuestLogin", "wait 2", "show UI Root/Camera/PersonalInfoUI");
+            Xunit.Assert.Contains("Sprite_GoldBg", card);
             return this;
         }
 

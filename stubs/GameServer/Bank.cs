@@ -112,12 +112,7 @@ namespace GameServer
             }
             else
             {
-                player.BankGold -= units * BankGoldPerUnit;
-                player.Coins += units * CoinsPerBankUnit;
-                PushUserDataOwn(session, 0, player.Coins);
-                MsgEntityGold gold = new MsgEntityGold();
-                gold.goldnum = player.BankGold;
-                session.Reply(MSGENTITY_TYPE.MSGENTITY_TYPE_FetchGold, gold, null);
+                MoveGold(session, -units, MSGENTITY_TYPE.MSGENTITY_TYPE_FetchGold);
             }
         }
 
@@ -136,13 +131,21 @@ namespace GameServer
             }
             else
             {
-                player.Coins -= units * CoinsPerBankUnit;
-                player.BankGold += units * BankGoldPerUnit;
-                PushUserDataOwn(session, 0, player.Coins);
-                MsgEntityGold gold = new MsgEntityGold();
-                gold.goldnum = player.BankGold;
-                session.Reply(MSGENTITY_TYPE.MSGENTITY_TYPE_DepositGold, gold, null);
+                MoveGold(session, units, MSGENTITY_TYPE.MSGENTITY_TYPE_DepositGold);
             }
+        }
+
+        // Moves units of 1000 coins from the pocket into the bank (out of it when negative); the new coins, then the
+        // bank's balance in the reply.
+        void MoveGold(Session session, long units, MSGENTITY_TYPE reply)
+        {
+            Player player = session.Player;
+            player.Coins -= units * CoinsPerBankUnit;
+            player.BankGold += units * BankGoldPerUnit;
+            PushUserDataOwn(session, 0, player.Coins);
+            MsgEntityGold gold = new MsgEntityGold();
+            gold.goldnum = player.BankGold;
+            session.Reply(reply, gold, null);
         }
 
         // (data type): only pearls (14) are asked for
