@@ -186,14 +186,17 @@ namespace Tests
             using (Play play = new Play())
             {
                 Enter(play);
-                string started = play.Do("click " + Room + "/prop/attribute1", "click " + Room + "/prop/attribute0", "wait 1", "show " + Room + "/prop", "show " + Coins);
+                string started = play.Do("click " + Room + "/prop/attribute1", "click " + Room + "/prop/attribute3", "wait 1", "show " + Room + "/prop", "show " + Coins);
                 Assert.Contains("progress1", started);
-                Assert.Contains("progress0", started);
+                Assert.Contains("progress3", started);
                 // the auto prop fires on its own
                 string fired = play.Do("wait 1", "show " + Coins);
                 Assert.NotEqual(CoinsOf(started), CoinsOf(fired));
-                // both last the battery's 30 s
-                string ended = play.Do("wait 29", "show " + Room + "/prop", "show " + Coins);
+                // each lasts its own time at the cannon's level (WeaponFocus.csv): speed 20 s, auto 30 s
+                string speedEnded = play.Do("wait 19", "show " + Room + "/prop");
+                Assert.DoesNotContain("progress3", speedEnded);
+                Assert.Contains("progress1", speedEnded);
+                string ended = play.Do("wait 10", "show " + Room + "/prop", "show " + Coins);
                 Assert.DoesNotContain("progress", ended);
                 // no more shots: the coins only grow by what the last bullets catch
                 Assert.True(long.Parse(CoinsOf(play.Do("wait 1", "show " + Coins))) >= long.Parse(CoinsOf(ended)));

@@ -1301,10 +1301,10 @@ public class gameScene : MonoSingleton<gameScene>
 	    switch (index)
 	    {
 	        case (byte)MileZa.Protocol.PropType.PROP_SPEED:
-	            time = weaponLevelInfo.auto;
+	            time = weaponLevelInfo.accelerate;
 	            break;
 	        case (byte)MileZa.Protocol.PropType.PROP_AUTO:
-	            time = weaponLevelInfo.accelerate;
+	            time = weaponLevelInfo.auto;
 	            break;
 	        case (byte)MileZa.Protocol.PropType.PROP_LOCK:
 	            break;
