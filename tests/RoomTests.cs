@@ -118,22 +118,22 @@ namespace Tests
             {
                 play.Server.FishEvery = 0.5f;
                 Enter(play);
-                // fifteen shots straight up: 75 coins; the bullets go on until they hit
+                // shots straight up, 5 coins each, until a catch pays more than they took; the bullets go on until they hit
                 play.Do("press " + Sea + " 390 600", "release " + Sea);
                 bool flew = false;
-                long coins = 0;
+                long coins = 1000;
+                int shots = 0;
                 string seen = "";
-                for (int i = 0; i < 15; i++)
-                    flew |= play.Do("click " + Sea, "wait 0.4", "show animationPool").Contains("coin(Clone)");
-                for (int i = 0; i < 24 && coins <= 925; i++)
+                while (shots < 80 && coins <= 1000 - 5 * shots)
                 {
-                    string now = play.Do("wait 0.5", "show animationPool", "show " + Room + "/area0/userInfo/coinCount");
+                    string now = play.Do("click " + Sea, "wait 0.4", "show animationPool", "show " + Room + "/area0/userInfo/coinCount");
+                    shots++;
                     flew |= now.Contains("coin(Clone)");
                     coins = Coins(now);
                     seen += now;
                 }
                 Assert.True(flew, seen);
-                Assert.True(coins > 925, seen);
+                Assert.True(coins > 1000 - 5 * shots, seen);
                 // the server's experience for the catch shows on the seat the next time
                 string again = play.Do("key Escape", "wait 2", "click UI Root/middleScene/Scenery/Panel/startButton", "wait 1.5",
                     "show " + Room + "/area0/userInfo/experienceBar");
