@@ -134,10 +134,8 @@ namespace Tests
                 }
                 Assert.True(flew, seen);
                 Assert.True(coins > 1000 - 5 * shots, seen);
-                // the server's experience for the catch shows on the seat the next time
-                string again = play.Do("key Escape", "wait 2", "click UI Root/middleScene/Scenery/Panel/startButton", "wait 1.5",
-                    "show " + Room + "/area0/userInfo/experienceBar");
-                Assert.DoesNotContain("label=\"0/100\"", again);
+                // the server's experience for the catch shows on the seat
+                Assert.DoesNotContain("label=\"0/100\"", play.Do("show " + Room + "/area0/userInfo/experienceBar"));
             }
         }
 
@@ -205,6 +203,15 @@ namespace Tests
                     string left = play.Do("wait 0.5", "show " + Room);
                     Assert.DoesNotContain("area1", left);
                     Assert.Contains("waitJoin1", left);
+
+                    // back at the table after it: the player who sat first leaves too
+                    play.Do("key Escape", "wait 2");
+                    other.Sit();
+                    Assert.Contains("nickName label=\"Guest", EnterFromLobby(play));
+                    other.Net.SendQuitGamescene(other.Desk.zhuohao);
+                    left = play.Do("wait 0.5", "show " + Room);
+                    Assert.DoesNotContain("area0", left);
+                    Assert.Contains("waitJoin0", left);
                 }
             }
         }

@@ -15,6 +15,7 @@ public class userInfo
     string mPhoneNum;           //手机号
     int mSex;                   //性别 1女
     int mAvator;                //头像序号
+    int mUserId;                //玩家id
 
     public userInfo(MinaUser user, int[] daojus)
     {
@@ -28,6 +29,7 @@ public class userInfo
         mPhoneNum = user.phonenum;
         mSex = user.sex;
         mAvator = user.imageindex;
+        mUserId = user.userid;
         mPropAmount = daojus;
     }
 
@@ -49,4 +51,5 @@ public class userInfo
     public string PhoneNum { get { return mPhoneNum; } set { mPhoneNum = value; } }
     public int Sex { get { return mSex; } set { mSex = value; } }
     public int Avator { get { return mAvator; } set { mAvator = value; } }
+    public int UserId { get { return mUserId; } }
 }

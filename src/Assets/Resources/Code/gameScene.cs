@@ -607,6 +607,7 @@ public class gameScene : MonoSingleton<gameScene>
 		//初始化所有附属台主
 		for (int i = 0; i < mGameInfo.OtherUserInfo.Count; i++)
 		{
+		    _userIds[mGameInfo.OtherUserGameInfo[i].DeskIndex] = mGameInfo.OtherUserInfo[i].UserId;
 		    setGameInfo(mGameInfo.OtherUserInfo[i], mGameInfo.OtherUserGameInfo[i]);
 			initAreaInfo(areas[(int)mGameInfo.OtherUserGameInfo[i].DeskIndex], mGameInfo.OtherUserInfo[i], mGameInfo.OtherUserGameInfo[i]);
 		}

@@ -276,6 +276,11 @@ public class netManager : MonoSingleton<netManager>
 
                         mGameInfo.UserSelf.CurrentExperience = (int)userdatareq.param1;
                         mGameInfo.UserSelf.NextTargetExperience = userdatareq.param2;
+                        if (mGameInfo.CurrentState == gameConfig.GameState.OnGame)
+                        {
+                            mGameInfo.GameScene.updateUserInfo(mGameInfo.UserGameInfo.DeskIndex, type,
+                                new object[] { (int)userdatareq.param1, userdatareq.param2 });
+                        }
                         break;
 
                     case gameConfig.userInfoChangeType.DoubleExpPropChanged:
