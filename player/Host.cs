@@ -144,6 +144,15 @@ namespace Player
                         UICamera.Notify(go, "OnPress", false);
                     }
                     break;
+                case "drag":
+                    if ((go = Find(rest, out tail)) != null)
+                    {
+                        UIScrollView view = go.GetComponent<UIScrollView>();
+                        view.MoveRelative(new Vector3(float.Parse(tail, CultureInfo.InvariantCulture), 0f, 0f));
+                        if (view.onDragFinished != null)
+                            view.onDragFinished();
+                    }
+                    break;
                 case "key":
                     Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                     break;

@@ -76,6 +76,7 @@ namespace Player
             Put<handleBack>("UI Root/middleScene");
             Put<UIScrollView>("UI Root/middleScene/Scenery/ScrollView");
             Put<UISprite>("UI Root/middleScene/Scenery/ScrollView/scenery").gameObject.SetActive(false);
+            Put<UISprite>("UI Root/middleScene/Scenery/Panel/levelRestrict").gameObject.SetActive(false);
             Put<UIGrid>("UI Root/middleScene/Scenery/ScrollView/Grid");
             Put<UICenterOnChild>("UI Root/middleScene/Scenery/ScrollView/Grid");
             Put<sceneryLoops>("UI Root/middleScene/Scenery/ScrollView/Grid");

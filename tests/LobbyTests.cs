@@ -59,6 +59,7 @@ namespace Tests
                 for (int i = 0; i < 5; i++)
                     Assert.Contains("scenery" + i + " sprite=scenery" + i, lobby);
                 Assert.DoesNotContain("scenery5", lobby);
+                Assert.DoesNotContain("levelRestrict", lobby);
 
                 play.Server.SetSceneState(0, 0);
                 Assert.DoesNotContain("startButton", play.Do("wait 0.5", "show UI Root/middleScene/Scenery/Panel"));
@@ -66,6 +67,14 @@ namespace Tests
                 string open = play.Do("wait 0.5", "show UI Root/middleScene/Scenery/Panel");
                 Assert.Contains("startButton", open);
                 Assert.DoesNotContain("levelRestrict", open);
+
+                // a drag most of the way to the second room (level 10) centres it: locked for a level-1 player; back, the first
+                string locked = play.Do("drag UI Root/middleScene/Scenery/ScrollView -300", "show UI Root/middleScene/Scenery/Panel");
+                Assert.DoesNotContain("startButton", locked);
+                Assert.Contains("levelRestrict sprite=limit_lv10", locked);
+                string back = play.Do("drag UI Root/middleScene/Scenery/ScrollView 300", "show UI Root/middleScene/Scenery/Panel");
+                Assert.Contains("startButton", back);
+                Assert.DoesNotContain("levelRestrict", back);
             }
         }
 
