@@ -45,7 +45,7 @@ namespace Player
                 winding.transform.Find("waypoint" + i).position = new Vector3(xz[2 * i], 0f, xz[2 * i + 1]);
 
             SeaUIRoot("UIGame2");
-            Put<GuideScene>("UIGame2/Camera");
+            GuideScene scene = Put<GuideScene>("UIGame2/Camera");
             GuideArea("areaSelf", new Vector3(-250f, -330f, 0f), 0f);
             GuideArea("areaOtherLeft", new Vector3(-250f, -330f, 0f), 0f).SetActive(false);
             GuideArea("areaOtherRight", new Vector3(250f, -330f, 0f), 0f);
@@ -54,6 +54,7 @@ namespace Player
             // the sea behind the fish: its press, release and click aim and fire
             WireSea("UIGame2/Camera/backCollider", bullets);
             At("UIGame2/Camera/prop/attribute2/guide").gameObject.SetActive(false);
+            Put<UIButton>("UIGame2/Camera/Menu/buttonBar/quitButton").onClick.Add(new EventDelegate(scene, "clickBack"));
 
             // the guide's panel: its tips and pointers start hidden, the welcome tip over the mask shows
             Put<GuidePanelUI>("UIGame2/Camera/GuidePanel");

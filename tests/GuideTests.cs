@@ -65,7 +65,7 @@ namespace Tests
                 // the exit tip is shown once: a lock taken after it stays on through the next tap on the mask
                 Assert.Contains("sprite=suoding_2", play.Do("click " + Guide + "/prop/attribute2", "press " + Panel + "/Mask 640 200", Mask,
                     "release " + Panel + "/Mask", "wait 0.1", "show " + Guide + "/prop/attribute2"));
-                string lobby = play.Do("click " + Guide + "/waitJoin/Button/Background", "wait 1", "show UI Root/Camera/PersonalInfoUI");
+                string lobby = play.Do("click " + Guide + "/Menu/buttonBar/quitButton", "wait 1", "show UI Root/Camera/PersonalInfoUI");
                 Assert.Contains("Sprite_GoldBg", lobby);
             }
         }
