@@ -21,12 +21,12 @@ public class UICenterOnChild : MonoBehaviour
     // After a drag: the active child nearest to the view's centre is centred.
     public void Recenter()
     {
-        UIScrollView view = transform.parent.GetComponent<UIScrollView>();
+        Vector3 centre = Centre(transform.parent.GetComponent<UIScrollView>());
         Transform nearest = null;
         foreach (Transform child in transform)
         {
             if (child.gameObject.activeInHierarchy && (nearest == null
-                || Vector3.Distance(child.position, Centre(view)) < Vector3.Distance(nearest.position, Centre(view))))
+                || Vector3.Distance(child.position, centre) < Vector3.Distance(nearest.position, centre)))
                 nearest = child;
         }
         CenterOn(nearest);

@@ -13,7 +13,7 @@ public class UIScrollView : MonoBehaviour
         get { return GetComponent<UIPanel>(); }
     }
 
-    // Back to the start of the content; with nothing drawn there is no offset to undo.
+    // Back to the start of the content; the lists that ask for it are never dragged, so there is no offset to undo.
     public void ResetPosition()
     {
     }
