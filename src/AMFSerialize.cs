@@ -22,8 +22,9 @@ namespace MileZa.Net
                 return encrypt(bufferMessage, m_cKey);
 
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                UnityEngine.Debug.LogError("AMFSerialize.ObjToStr: " + e.Message);
             }
             return null;
         }
@@ -44,8 +45,9 @@ namespace MileZa.Net
                 }
                 return item;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                UnityEngine.Debug.LogError("AMFSerialize.byteToObj: " + e.Message);
             }
             
 		    return null;         
@@ -80,14 +82,21 @@ namespace MileZa.Net
 		}
         public static string encrypt(byte[] toEncryptArray,string key)
         {
-            RijndaelManaged baseDes = new RijndaelManaged();
-            baseDes.Key = Encoding.UTF8.GetBytes(key);
-            baseDes.IV = baseDes.Key;
-            baseDes.Mode = CipherMode.CBC;
-            baseDes.Padding = PaddingMode.Zeros;
-            ICryptoTransform cTransform = baseDes.CreateEncryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-            return Convert.ToBase64String(resultArray, 0, resultArray.Length);
+            using (RijndaelManaged baseDes = new RijndaelManaged())
+            {
+                baseDes.Key = Encoding.UTF8.GetBytes(key);
+                baseDes.GenerateIV();   // 每条消息一个新的随机IV，放在密文前面
+                baseDes.Mode = CipherMode.CBC;
+                baseDes.Padding = PaddingMode.Zeros;
+                using (ICryptoTransform cTransform = baseDes.CreateEncryptor())
+                {
+                    Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+                    Byte[] ivAndResult = new Byte[baseDes.IV.Length + resultArray.Length];
+                    baseDes.IV.CopyTo(ivAndResult, 0);
+                    resultArray.CopyTo(ivAndResult, baseDes.IV.Length);
+                    return Convert.ToBase64String(ivAndResult, 0, ivAndResult.Length);
+                }
+            }
         }
         //解密
         public static byte[] decrypt(string str,string key)
@@ -97,15 +106,19 @@ namespace MileZa.Net
                 return null;
             }
             byte[] toEncryptArray = Convert.FromBase64String(str);
+            using (RijndaelManaged baseDes =new RijndaelManaged())
             {               
-                RijndaelManaged baseDes =new RijndaelManaged();
                 baseDes.Key = Encoding.UTF8.GetBytes(key);
-                baseDes.IV = baseDes.Key;
+                byte[] iv = new byte[baseDes.BlockSize / 8];   // 密文前面是加密时的IV
+                Array.Copy(toEncryptArray, iv, iv.Length);
+                baseDes.IV = iv;
                 baseDes.Mode = CipherMode.CBC;
                 baseDes.Padding = PaddingMode.Zeros;
-                ICryptoTransform cTransform = baseDes.CreateDecryptor();
-                byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);                
-                return resultArray;                
+                using (ICryptoTransform cTransform = baseDes.CreateDecryptor())
+                {
+                    byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, iv.Length, toEncryptArray.Length - iv.Length);
+                    return resultArray;
+                }
             }
             
         }

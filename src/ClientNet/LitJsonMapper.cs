@@ -5,6 +5,7 @@ using LitJson;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 namespace MileZa.Net
 {
@@ -176,7 +177,7 @@ namespace MileZa.Net
 
                 if (TYPE_STRING == type)
                 {
-                    arrayBuilder.Append("{\"").Append(TYPENAME_STRING).Append("\":\"").Append(o).Append("\"}");
+                    arrayBuilder.Append("{\"").Append(TYPENAME_STRING).Append("\":").Append(JsonMapper.ToJson(o)).Append("}");
                     continue;
                 }
                 else if (TYPE_INT8 == type)
@@ -201,12 +202,12 @@ namespace MileZa.Net
                 }
                 else if (TYPE_FLOAT == type)
                 {
-                    arrayBuilder.Append("{\"").Append(TYPENAME_FLOAT).Append("\":").Append(o).Append("}");
+                    arrayBuilder.Append("{\"").Append(TYPENAME_FLOAT).Append("\":").Append(((float)o).ToString(CultureInfo.InvariantCulture)).Append("}");
                     continue;
                 }
                 else if (TYPE_DOUBLE == type)
                 {
-                    arrayBuilder.Append("{\"").Append(TYPENAME_DOUBLE).Append("\":").Append(o).Append("}");
+                    arrayBuilder.Append("{\"").Append(TYPENAME_DOUBLE).Append("\":").Append(((double)o).ToString(CultureInfo.InvariantCulture)).Append("}");
                     continue;
                 }
                 else if (TYPE_SBYTE == type)
@@ -335,7 +336,7 @@ namespace MileZa.Net
                     {
                         if (data[j] != null)
                         {
-                            array[j] = byte.Parse(data[j].ToString());
+                            array[j] = (byte)short.Parse(data[j].ToString());
                         }
                     }
                     os[i] = array;
