@@ -2,6 +2,8 @@ extern alias server;
 using System;
 using System.Collections;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using MileZa.Net;
@@ -97,6 +99,19 @@ namespace Tests
             Assert.Contains(data.GetIosPendingOrders(), o => o.uid == uid && o.userId == 1001 && o.receipt == "receipt-1");
             data.RemoveIosPendingOrders(new[] { uid });
             Assert.DoesNotContain(data.GetIosPendingOrders(), o => o.uid == uid);
+        }
+
+        [Fact]
+        public void EachEncryptionOfASavedOrderDiffersAndReadsBack()
+        {
+            SymmetricCryptoHelper<RijndaelManaged> crypto = new SymmetricCryptoHelper<RijndaelManaged>();
+            crypto.init(Encoding.UTF8.GetBytes("YOUR_16BYTE_KEY!"));
+            string first = crypto.Encrypt("1001|receipt-1");
+            string second = crypto.Encrypt("1001|receipt-1");
+
+            Assert.NotEqual(first, second);
+            Assert.Equal("1001|receipt-1", crypto.Decrypt(first));
+            Assert.Equal("1001|receipt-1", crypto.Decrypt(second));
         }
     }
 }

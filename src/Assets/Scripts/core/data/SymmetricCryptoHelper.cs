@@ -4,7 +4,7 @@ using System.Text;
 
 namespace MileZa.Net
 {
-    // 对称加解密（密文为Base64文本）；IV取自密钥，重启后仍能解开以前保存的数据
+    // 对称加解密（密文为Base64文本）；每次加密一个新的随机IV，放在密文前面，解密时从那里读回
     public class SymmetricCryptoHelper<T> where T : SymmetricAlgorithm, new()
     {
         private byte[] m_bKey;
@@ -20,7 +20,11 @@ namespace MileZa.Net
             using (T algorithm = Create())
             using (ICryptoTransform transform = algorithm.CreateEncryptor())
             {
-                return Convert.ToBase64String(transform.TransformFinalBlock(data, 0, data.Length));
+                byte[] result = transform.TransformFinalBlock(data, 0, data.Length);
+                byte[] ivAndResult = new byte[algorithm.IV.Length + result.Length];
+                algorithm.IV.CopyTo(ivAndResult, 0);
+                result.CopyTo(ivAndResult, algorithm.IV.Length);
+                return Convert.ToBase64String(ivAndResult);
             }
         }
 
@@ -28,9 +32,13 @@ namespace MileZa.Net
         {
             byte[] data = Convert.FromBase64String(src);
             using (T algorithm = Create())
-            using (ICryptoTransform transform = algorithm.CreateDecryptor())
             {
-                return Encoding.UTF8.GetString(transform.TransformFinalBlock(data, 0, data.Length));
+                byte[] iv = new byte[algorithm.IV.Length];
+                Array.Copy(data, iv, iv.Length);
+                using (ICryptoTransform transform = algorithm.CreateDecryptor(m_bKey, iv))
+                {
+                    return Encoding.UTF8.GetString(transform.TransformFinalBlock(data, iv.Length, data.Length - iv.Length));
+                }
             }
         }
 
@@ -38,9 +46,7 @@ namespace MileZa.Net
         {
             T algorithm = new T();
             algorithm.Key = m_bKey;
-            byte[] iv = new byte[algorithm.BlockSize / 8];
-            Array.Copy(m_bKey, iv, Math.Min(iv.Length, m_bKey.Length));
-            algorithm.IV = iv;
+            algorithm.GenerateIV();
             return algorithm;
         }
     }
