@@ -102,8 +102,8 @@ public class LocalDataMgr
             if (root != null)
             {
                 this.SaveToXml(root);
+                this.root = root;
             }
-            this.root = root;
 
         }
         else
@@ -142,15 +142,16 @@ public class LocalDataMgr
         string pkg = null;
         try
         {
-            HttpWebResponse res = LocalDataMgr.CreateHttpResponse(LocalDataMgr.MAIN_URL);
-            pkg = LocalDataMgr.GetResponseBody(res);
+            using (HttpWebResponse res = LocalDataMgr.CreateHttpResponse(LocalDataMgr.MAIN_URL))
+            {
+                pkg = LocalDataMgr.GetResponseBody(res);
+            }
+            return this.parseDataRoot(pkg);
         }
         catch (Exception ex1)
         {
             return null;
         }
-
-        return this.parseDataRoot(pkg);
     }
 
     /**
