@@ -39,6 +39,10 @@ public class MailTool : Singleton<MailTool>{
         {
             Debug.Log("Expection: \n"+ex.ToString());
         }
+        finally
+        {
+            mailMessage.Dispose();
+        }
         
     }
 }

@@ -111,7 +111,7 @@ public class LoginUI : UIBase {
         
         MonoSingleton<soundManager>.Instance.playNormalSound(soundEffectType.NormalButton, 1f);
         //跳转网页
-        WebViewUI.Instance.OpenUrl("http://login.example/fishing/login.php?ul=vi");
+        WebViewUI.Instance.OpenUrl("https://login.example/fishing/login.php?ul=vi");
     }
     //游客登录点击
     void onGuestLoginBtClick(GameObject obj) {
