@@ -109,9 +109,13 @@ namespace UnityEngine
 
     // There is no Java side here: calls do nothing and return defaults (a call that asks the platform to act, e.g. to log in or pay,
     // is only logged; the platform's answer comes back, if at all, as a UnitySendMessage: the Player's `call`).
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal AndroidJavaObject()
+        {
+        }
+
+        public void Dispose()
         {
         }
 

@@ -21,17 +21,21 @@ public class SDK360 : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkLogin");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkLogin");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -41,17 +45,21 @@ public class SDK360 : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkPay", strParam);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkPay", strParam);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 

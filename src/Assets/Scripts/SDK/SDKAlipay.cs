@@ -28,17 +28,21 @@ public class SDKAlipay : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkLogin");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkLogin");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -60,17 +64,21 @@ public class SDKAlipay : SDKBase
             String roleCreateTime = strArr[3];
             String roleLevelUpTime = strArr[4];
 
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkPay", price, roleId, orderID, roleCreateTime, roleLevelUpTime);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkPay", price, roleId, orderID, roleCreateTime, roleLevelUpTime);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -80,17 +88,21 @@ public class SDKAlipay : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkExit",string.Empty);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkExit",string.Empty);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -100,17 +112,21 @@ public class SDKAlipay : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkLogout");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkLogout");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
 
     }
@@ -129,17 +145,21 @@ public class SDKAlipay : SDKBase
             string roleName = gameInfo.getInstance().UserSelf.NickName;
             int grade = gameInfo.getInstance().UserSelf.Level;
 
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSubmitRoleData", serverId, roleName, grade, dataType);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSubmitRoleData", serverId, roleName, grade, dataType);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
 
     }

@@ -27,17 +27,21 @@ public class SDKBaiDu : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkLogin");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkLogin");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -54,17 +58,21 @@ public class SDKBaiDu : SDKBase
             String roleCreateTime = strArr[2];
             String roleLevelUpTime = strArr[3];
 
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkPay", roleLevelUpTime, price, roleId, strParam);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkPay", roleLevelUpTime, price, roleId, strParam);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -74,17 +82,21 @@ public class SDKBaiDu : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkExit");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkExit");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -94,17 +106,21 @@ public class SDKBaiDu : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkLogout");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkLogout");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
 
     }
@@ -121,17 +137,21 @@ public class SDKBaiDu : SDKBase
             string roleName = gameInfo.getInstance().UserSelf.NickName;
             int grade = gameInfo.getInstance().UserSelf.Level;
 
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSubmitRoleData",serverId, roleName, grade, dataType);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSubmitRoleData",serverId, roleName, grade, dataType);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
 
     }

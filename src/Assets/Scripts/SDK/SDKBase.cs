@@ -31,7 +31,7 @@ public class SDKBase
         }
         else
         {
-            AddOrderID(strParam);
+            randomOrdID = AddOrderID(strParam);
         }
         return randomOrdID;
     }

@@ -22,17 +22,21 @@ public class SDKOppo : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkLogin");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkLogin");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -48,17 +52,21 @@ public class SDKOppo : SDKBase
             String price = strArr[1];
             String roleCreateTime = strArr[2];
 
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkPay", roleCreateTime, strParam, productID, price);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkPay", roleCreateTime, strParam, productID, price);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -68,17 +76,21 @@ public class SDKOppo : SDKBase
         string ex = null;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSdkExit");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSdkExit");
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
     }
 
@@ -94,17 +106,21 @@ public class SDKOppo : SDKBase
             string roleName = gameInfo.getInstance().UserSelf.NickName;
             int grade = gameInfo.getInstance().UserSelf.Level;
 
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("doSubmitRoleData", serverId, roleName, grade, dataType);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call("doSubmitRoleData", serverId, roleName, grade, dataType);
+            }
         }
         catch (UnityException e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
         catch (Exception e)
         {
             ex += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + ex);
         }
 
     }

@@ -46,7 +46,7 @@ public class SDKTencent : SDKBase
         }
         else
         {
-            AddOrderID(strParam);
+            strOrderId = AddOrderID(strParam);
         }
 
         return strOrderId;
@@ -60,10 +60,11 @@ public class SDKTencent : SDKBase
         if (m_dicOrderID.Count <= 0)
             return;
 
+        m_fTimeInterval += UnityEngine.Time.deltaTime;
         if (m_fTimeInterval <= 30.0f)
             return;
 
-        m_fTimeInterval += UnityEngine.Time.deltaTime;
+        m_fTimeInterval = 0.0f;
 
         foreach (var key in m_dicOrderID.Keys)
         {
@@ -101,17 +102,21 @@ public class SDKTencent : SDKBase
         int iCode = int.Parse(astr[0]);
         try
         {
-            AndroidJavaClass androidjc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject androidjo = androidjc.GetStatic<AndroidJavaObject>("currentActivity");
-            androidjo.Call("doSdkLogin", iCode);
+            using (AndroidJavaClass androidjc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject androidjo = androidjc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                androidjo.Call("doSdkLogin", iCode);
+            }
         }
         catch (UnityException e)
         {
             strlog += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + strlog);
         }
         catch (System.Exception e)
         {
             strlog += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + strlog);
         }
     }
 
@@ -125,17 +130,21 @@ public class SDKTencent : SDKBase
         string strlog = null;
         try
         {
-            AndroidJavaClass androidjc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject androidjo = androidjc.GetStatic<AndroidJavaObject>("currentActivity");
-            androidjo.Call("doLogoutHandle");
+            using (AndroidJavaClass androidjc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject androidjo = androidjc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                androidjo.Call("doLogoutHandle");
+            }
         }
         catch (UnityException e)
         {
             strlog += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + strlog);
         }
         catch (System.Exception e)
         {
             strlog += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + strlog);
         }
     }
 
@@ -150,18 +159,22 @@ public class SDKTencent : SDKBase
         try
         {
             string proname = astr[7];
-            AndroidJavaClass androidjc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject androidjo = androidjc.GetStatic<AndroidJavaObject>("currentActivity");
-            androidjo.Call("doFixRecharge", proname, strParam);
+            using (AndroidJavaClass androidjc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject androidjo = androidjc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                androidjo.Call("doFixRecharge", proname, strParam);
+            }
             LoadingUI.Instance.ShowLoading(10.0f, LoadingTypeE.em_Type_Common);
         }
         catch (UnityException e)
         {
             strlog += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + strlog);
         }
         catch (System.Exception e)
         {
             strlog += e.StackTrace;
+            Debug.LogError(e.Message + "\n" + strlog);
         }
     }
 
@@ -272,7 +285,7 @@ public class SDKTencent : SDKBase
         int iPayWay = int.Parse(astr[11]);
         int iChannel = int.Parse(astr[12]);
         int iToolLevel = int.Parse(astr[13]);
-        LoadingUI.Instance.ShowLoading(10.0f, LoadingTypeE.em_Type_Common);
+        LoadingUI.Instance.CloseLoading(LoadingTypeE.em_Type_Common);
         if (iSDKExceptionCode == 0)
         {       
             switch(iCode)
@@ -282,6 +295,7 @@ public class SDKTencent : SDKBase
                         string strResult = astr[3] + "," + astr[4] + "," + astr[5] + "," + astr[6] + "," + astr[7] + "," + astr[8]
                         + "," + astr[9] + "," + astr[10] + "," + astr[11] + "," + astr[12] + "," + astr[13];
                         string strOrderid = AddOrderID(strResult);
+                        LoadingUI.Instance.ShowLoading(10.0f, LoadingTypeE.em_Type_Common);
                         NetMgr.GetSingletonPtr().SendGetPayInfo(iProductNum, iPayWay, iChannel, iToolLevel, strOrderid + "," + strResult);
                 }
                 break;
