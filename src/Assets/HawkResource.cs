@@ -86,7 +86,7 @@ public class HawkResource : Singleton<HawkResource>
         Dictionary<int,UpgradeAwardsStruct> dict = texts["UpgradeAwardsCsv"] as Dictionary<int, UpgradeAwardsStruct>;
         if(dict == null)
         {
-            texts.Remove("UpgradeAwards");
+            texts.Remove("UpgradeAwardsCsv");
             CSVLoadMgr.Instance.PreCsvLoad();
             Dictionary<int,UpgradeAwardsStruct> d = CSVLoadMgr.Instance.m_upgradeAwardCSV.Dict;
             texts.Add("UpgradeAwardsCsv", d);

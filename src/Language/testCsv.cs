@@ -56,6 +56,8 @@ public class testCsv : config.csvloader
 
             int id = Int32.Parse(sId);
             testCsvStruct csvStruct = new testCsvStruct();
+            csvStruct.strContent = GetAttrValue(sId, "Content");
+            csvStruct.strModle = GetAttrValue(sId, "Modle");
             Dict.Add(id, csvStruct);
         }
     }

@@ -221,6 +221,7 @@ public class gameInfo
     private void CreateTimeThread()
     {
         mTimeThread = new Thread(new ThreadStart(caculateTime));
+        mTimeThread.IsBackground = true;
         mTimeThread.Start();
     }
     //计算倒计时
@@ -231,10 +232,13 @@ public class gameInfo
             TimeSpan dtime = new TimeSpan(DateTime.Now.Ticks);
             float deltaTime = (float)dtime.Subtract(lastTimeSpan).TotalSeconds;
 
-            mLeftTimeToGetOnlineAward -= deltaTime;
-            if (mLeftTimeToGetOnlineAward <= 0)
+            lock (this)
             {
-                mLeftTimeToGetOnlineAward = 0;
+                mLeftTimeToGetOnlineAward -= deltaTime;
+                if (mLeftTimeToGetOnlineAward <= 0)
+                {
+                    mLeftTimeToGetOnlineAward = 0;
+                }
             }
             lastTimeSpan = dtime;
             Thread.Sleep(500);
@@ -341,6 +345,7 @@ public class gameInfo
         //关闭线程，否则登出后切换账号导致线程异常
         if (mTimeThread != null)
             mTimeThread.Abort();
+        mTimeThread = null;
 
     }
     /// <summary>
@@ -532,7 +537,8 @@ public class gameInfo
             else
             {
                 mCurrentTimingOnlineAwardLevel = award.param1 + 1;
-                mLeftTimeToGetOnlineAward = gameConfig.GameData.onlineAwardTime[award.param1 + 1];
+                lock (this)
+                    mLeftTimeToGetOnlineAward = gameConfig.GameData.onlineAwardTime[award.param1 + 1];
                 if (mTimeThread == null)
                 {
                     CreateTimeThread();
@@ -771,6 +777,8 @@ public class gameInfo
             XmlNode node = doc.SelectSingleNode("userInfo/Id");
             XmlElement element = (XmlElement)node;
             element.InnerText = mUserId.ToString();
+            element = (XmlElement)doc.SelectSingleNode("userInfo/userId");
+            element.InnerText = mUserAccount;
             doc.Save(filepath);
         }
     }

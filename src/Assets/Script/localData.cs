@@ -48,6 +48,7 @@ public class localData {
             FileStream fs = File.Create(name);
             fs.Close();
 
+            xmlDoc.RemoveAll();
             XmlElement rootNode = xmlDoc.CreateElement("Data");
             xmlDoc.AppendChild(rootNode);
 
@@ -121,8 +122,8 @@ public class localData {
     public void saveUserSetting()
     {
         setInfo info = gameInfo.getInstance().SetInfo;
-        writeData("/Data/userSetting/gameVolum", info.GameVolum.ToString());
-        writeData("/Data/userSetting/buttonVolum", info.SoundEffectVolum.ToString());
+        writeData("/Data/userSetting/gameVolum", info.GameVolum.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        writeData("/Data/userSetting/buttonVolum", info.SoundEffectVolum.ToString(System.Globalization.CultureInfo.InvariantCulture));
         writeData("/Data/userSetting/isForbidChat", info.isForbidChat.ToString());
         writeData("/Data/userSetting/isMute", info.isMute.ToString());
     }
@@ -131,8 +132,8 @@ public class localData {
     {
         return new setInfo
         {
-            GameVolum = float.Parse(readData("/Data/userSetting/", "gameVolum", "0.5")),
-            SoundEffectVolum = float.Parse(readData("/Data/userSetting", "buttonVolum", "0.5")),
+            GameVolum = float.Parse(readData("/Data/userSetting", "gameVolum", "0.5"), System.Globalization.CultureInfo.InvariantCulture),
+            SoundEffectVolum = float.Parse(readData("/Data/userSetting", "buttonVolum", "0.5"), System.Globalization.CultureInfo.InvariantCulture),
             isForbidChat = bool.Parse(readData("/Data/userSetting", "isForbidChat","false")),
             isMute = bool.Parse(readData("/Data/userSetting", "isMute","false")),
         };

@@ -95,7 +95,7 @@ public class csvloader{
     {
         string[] temp_st;
 
-        System.Text.RegularExpressions.Regex regStr = new System.Text.RegularExpressions.Regex(@"\r\n");
+        System.Text.RegularExpressions.Regex regStr = new System.Text.RegularExpressions.Regex(@"\r?\n");
         temp_st = regStr.Split(tAsset.text);
         string tempString = string.Empty;
 
@@ -180,7 +180,8 @@ public class csvloader{
         }
 		
 		if( row >= 0 ){
-			return rowAL[row][fieldValue[fieldKey.IndexOf(fieldName)]];
+			int col = GetIndexOfColum(fieldName);
+			return col >= 0 ? rowAL[row][col] : string.Empty;
 		} else {
             UnityEngine.Debug.LogWarning("can't find id:"+id+", fileName:"+fileName);
             return string.Empty;
@@ -239,7 +240,7 @@ public class csvloader{
         {
             throw new Exception("行数不能小于0");
         }
-        if (row > RowCount)
+        if (row >= RowCount)
         {
             throw new Exception("没有当前行的数据");
         }
@@ -376,7 +377,7 @@ public class csvloader{
     /// <param name="newDataLine"></param>
     private void AddNewDataLine(string newDataLine)
     {
-        newDataLine = newDataLine.Replace("\\,", "#");
+        newDataLine = newDataLine.Replace("\\,", "\u0001");
 		dataArray = newDataLine.Split(new char[] { ',' });
 		if(dataArray[0].Equals(string.Empty)){
 			return;
@@ -399,7 +400,7 @@ public class csvloader{
                 if (IfOddEndQuota(dataArray[i]))
                 {
                     //如果合并后字符串引号成对，则将处理后的字符串存储到dataRow中
-                    dataRow.Add(GetHandleData(tempString));
+                    dataRow.Add(GetHandleData(tempString).Replace("\u0001", ","));
                     tempFlag = false;
                 }
                 else
@@ -413,7 +414,7 @@ public class csvloader{
                 if (IfOddStartQuota(dataArray[i]))
                 {
 				    if( IfOddEndQuota(dataArray[i]) && dataArray[i].Length > 2 && !IfOddQuota(dataArray[i]) ){
-					    dataRow.Add(GetHandleData(dataArray[i]).Replace("#", ","));
+					    dataRow.Add(GetHandleData(dataArray[i]).Replace("\u0001", ","));
 					    tempFlag = false;
 				    } else {
 				        //第一个引号是奇数，则进行合并
@@ -424,7 +425,7 @@ public class csvloader{
                 else
                 {
      				//格与格之间是正常的就插入字符串
-					dataRow.Add(GetHandleData(dataArray[i]).Replace("#", ","));
+					dataRow.Add(GetHandleData(dataArray[i]).Replace("\u0001", ","));
                }
             }
         }
@@ -476,7 +477,7 @@ public class csvloader{
     public void Merge(csvloader loader)
 	{
 		RowCount+= loader.RowCount - 2;
-		int insertPos = 0;
+		int insertPos = 2;
 		int loaderId = int.Parse( loader.rowAL[2][0] );
 		for(int i=2; i<=rowAL.Count-1; i++){
 			int rowId = int.Parse( rowAL[i][0] );

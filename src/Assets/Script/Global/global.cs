@@ -239,7 +239,7 @@ public class Global : MonoBehaviour
         }
         if (Singleton<ShopDataMgr>.Instance != null)
         {
-            Singleton<ItemDataMgr>.Instance.Reset();
+            Singleton<ShopDataMgr>.Instance.Reset();
         }
         if (Singleton<RankDataMgr>.Instance != null)
         {
@@ -373,9 +373,9 @@ public class Global : MonoBehaviour
 
 
 	//获取时间随机数  时间 + 4位随机数
+	static System.Random mRandom = new System.Random ();
 	public string GetRandomIDByTime(){
 		string mTime = DateTime.Now.ToString ("yyyyMMddHHmmssfff");
-		System.Random mRandom = new System.Random ();
 		string mRandomStr = mRandom.Next (1000, 9999).ToString ();
 
 		return mTime + mRandomStr;

@@ -85,13 +85,13 @@ public class GuideDataMgr :Singleton<GuideDataMgr>
 
         nowIndex = 0;
         string text = Resources.Load<TextAsset>(fileDir + nowCsvFile).ToString();
-        steps = text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+        steps = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
         if (steps.Length <= 0) return;
 
         for (int i = 0; i < steps.Length; i++)
         { 
             string[] contentList = steps[i].Split(new char[]{','});
-            GuideStep1 step1 = new GuideStep1(int.Parse(contentList[0]), int.Parse(contentList[3]), contentList[1], contentList[1]);
+            GuideStep1 step1 = new GuideStep1(int.Parse(contentList[0]), int.Parse(contentList[3]), contentList[1], contentList[2]);
             allStep1.Add(step1);
         }
         NextStep(); 

@@ -43,7 +43,7 @@ public class Util : UnityEngine.MonoBehaviour
             }
             else if (Application.platform == RuntimePlatform.Android)
             {
-                return new Uri("jar:file//" + appDataPath + "!/assets/");
+                return new Uri("jar:file://" + appDataPath + "!/assets/");
             }
             else
             {
@@ -494,7 +494,7 @@ public class Util : UnityEngine.MonoBehaviour
     //保留两位小数
     public static float Float(object o)
     {
-        return (float)Math.Round(System.Convert.ToSingle(o), 2);
+        return (float)Math.Round(System.Convert.ToSingle(o, System.Globalization.CultureInfo.InvariantCulture), 2);
     }
 
     //释放texture

@@ -375,7 +375,7 @@ public class ItemCsv : config.csvloader
     public float GetAttrValueToFloat(int id, string val)
     {
         string pData = GetFiledData(id, val);
-        return (pData != String.Empty) ? (float)(double.Parse(pData)) : 0f;
+        return (pData != String.Empty) ? (float)(double.Parse(pData, System.Globalization.CultureInfo.InvariantCulture)) : 0f;
     }
     protected override void postProcess()
     {
@@ -511,7 +511,7 @@ public class LotteryCsv : config.csvloader
     public float GetAttrValueToFloat(int id, string val)
     {
         string pData = GetFiledData(id, val);
-        return (pData != String.Empty) ? float.Parse(pData) : 0;
+        return (pData != String.Empty) ? float.Parse(pData, System.Globalization.CultureInfo.InvariantCulture) : 0;
     }
     protected override void postProcess()
     {
