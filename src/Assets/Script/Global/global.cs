@@ -372,8 +372,8 @@ public class Global : MonoBehaviour
 	}
 
 
-	//获取时间随机数  时间 + 4位随机数
 	static System.Random mRandom = new System.Random ();
+	//获取时间随机数  时间 + 4位随机数
 	public string GetRandomIDByTime(){
 		string mTime = DateTime.Now.ToString ("yyyyMMddHHmmssfff");
 		string mRandomStr = mRandom.Next (1000, 9999).ToString ();
