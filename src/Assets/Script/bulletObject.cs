@@ -273,7 +273,7 @@ public class bulletObject : MonoBehaviour {
                                 CollisionFish.Add(tempFish);
                             }
 
-                            if (mType == 2 && mType == 22)
+                            if (mType == 2 || mType == 22)
                             {
                                 //处理区域
                                 foreach (KeyValuePair<int, fishObject> kv in mFmr.fishTable)

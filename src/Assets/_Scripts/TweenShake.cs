@@ -17,7 +17,7 @@ public class TweenShake : UITweener
         {
             Vector3 pos = v3PosOld;
 
-            if (pos.x > v3PosOld.x)
+            if (transform.localPosition.x > v3PosOld.x)
             {
                 pos.x += Random.Range(-fPosRadius, 0.0f);
             }
@@ -26,7 +26,7 @@ public class TweenShake : UITweener
                 pos.x += Random.Range(0.0f, fPosRadius);
             }
 
-            if (pos.y > v3PosOld.y)
+            if (transform.localPosition.y > v3PosOld.y)
             {
                 pos.y += Random.Range(-fPosRadius, 0.0f);
             }

@@ -61,7 +61,8 @@ public class UIBingoControl : MonoBehaviour
     /// </summary>
     public void showBingo(long coin, int index)
     {
-        if (items[index].isCanShow && items2[index].isCanShow)
+        int shown = gameInfo.getInstance().UserGameInfo.DeskIndex > 1 ? index ^ 2 : index;
+        if (items[shown].isCanShow && items2[shown].isCanShow)
         {
             _playerPos = gameInfo.getInstance().GameScene.areas[index].area.transform.localPosition;
             if (gameInfo.getInstance().UserGameInfo.DeskIndex > 1)

@@ -21,6 +21,7 @@ public class gameScene : MonoSingleton<gameScene>
 		public UILabel bubbleLabel;
 		public float finalY;
 		public bool isBubbleOver = true;
+		public Coroutine bubbleScrollEnd;
 	}
     public UIGrid commonUseGrid;
     private GameObject _rechargeButton;
@@ -587,6 +588,9 @@ public class gameScene : MonoSingleton<gameScene>
 			gameInfo.swap(ref waitJoins[1], ref waitJoins[3]);
 			gameInfo.swap(ref waitJoins[0], ref waitJoins[2]);
 		}
+		//气泡文字以座位号结尾，bubbleEnd由此取座位
+		for(int i = 0; i < 4 ; i++)
+			areas[i].bubbleLabel.name = "bubbleLabel" + i;
 		
 		mArea = areas[ownDeskIndex];
 	}
@@ -826,8 +830,9 @@ public class gameScene : MonoSingleton<gameScene>
 		tp.tweenFactor = 0;
 		if (areas[i].bubbleLabel.transform.localPosition.y >= areas[i].finalY)
 		{
-			StopCoroutine("waitBubbleScrollEnd");
-			StartCoroutine(waitBubbleScrollEnd(i, 1.0f));
+			if (areas[i].bubbleScrollEnd != null)
+				StopCoroutine(areas[i].bubbleScrollEnd);
+			areas[i].bubbleScrollEnd = StartCoroutine(waitBubbleScrollEnd(i, 1.0f));
 		}
 		else
 		{

@@ -39,9 +39,9 @@ public class fishManager : MonoSingleton<fishManager>
 
                 if (FishA.PropType == 4)
                 {
-                    return 1;
+                    return FishB.PropType == 4 ? 0 : 1;
                 }
-                else return 0;
+                else return FishB.PropType == 4 ? -1 : 0;
             }
         }
     }

@@ -336,7 +336,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
             }
             else
             {
-                mGameScene.clickShop();
+                Panel_Shop.Instance.Show(emShopTab.em_Shop_Coin);
             }
         }
     }
@@ -515,9 +515,9 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
             {
                 for (int i = 11; i >= 0; i--)
                 {
-                    if ((gameConfig.GameData.WeaponGunValue[mGameScene.WeaponType[ownDeskIndex], i]) * 3 <= MonoSingleton<GuideScene>.Instance.currentDisplayCoinCount)
+                    if ((gameConfig.GameData.WeaponGunValue[MonoSingleton<GuideScene>.Instance.WeaponType[ownDeskIndex], i]) * 3 <= MonoSingleton<GuideScene>.Instance.currentDisplayCoinCount)
                     {
-                        currentCoinCount = gameConfig.GameData.WeaponGunValue[mGameScene.WeaponType[ownDeskIndex], i];
+                        currentCoinCount = gameConfig.GameData.WeaponGunValue[MonoSingleton<GuideScene>.Instance.WeaponType[ownDeskIndex], i];
                         break;
                     }
                 }
@@ -971,6 +971,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
                     {
                         foreach (KeyValuePair<int, fishObject> otherFish in fishTable)
                         {
+                            if (otherFish.Key == fId) continue;
                             var temFishId = fishTable.Keys.ToList();
                             temFishId.Sort();
                             hightID = temFishId[0] == fId ? temFishId[1] : temFishId[0];
@@ -1192,7 +1193,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
         paoDan1.fPosition = angel;
         paoDan1.paodanid = bulletId;
         paoDan1.paoType = paoType;
-        if (mGameScene.WeaponType[ownDeskIndex] == (int)gameConfig.batteryType.ziDongPao)
+        if ((mGameInfo.CurrentState == gameConfig.GameState.OnGuide ? MonoSingleton<GuideScene>.Instance.WeaponType : mGameScene.WeaponType)[ownDeskIndex] == (int)gameConfig.batteryType.ziDongPao)
         {
             MinaPaoDan paoDan2 = new MinaPaoDan();
             paoDan2.fPosition = angel;

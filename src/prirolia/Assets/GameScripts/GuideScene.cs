@@ -282,6 +282,7 @@ public class GuideScene : MonoSingleton<GuideScene>
         levelUpAwardDescribe = levelUpTip.transform.FindChild("describe").GetComponent<UILabel>();
         levelUpIcon = levelUpTip.transform.FindChild("icon").GetComponent<UISprite>();
         levelUpTipDialog.SetActive(false);
+        dialogPanel = Util.Child(transform, "dialogPanel");
 
         //道具栏
         propTrans = transform.FindChild("prop");

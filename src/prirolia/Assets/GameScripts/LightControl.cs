@@ -12,7 +12,7 @@ public class LightControl : MonoBehaviour
 	void Start ()
 	{
 		_light = gameObject.GetComponent<Light>();
-		if(_light == null)
+		if(_light == null || changeCookies.Count == 0)
 			return;
 		InvokeRepeating("ChangeTex",changeTime,changeTime);
 	}
@@ -21,14 +21,14 @@ public class LightControl : MonoBehaviour
 		if(_isReverse) {
 			_cookieIndex--;
 			if(_cookieIndex < 0) {
-				_cookieIndex = 1;
+				_cookieIndex = changeCookies.Count > 1 ? 1 : 0;
 				_isReverse = false;
 			}
 		}
 		else {
 			_cookieIndex++;
 			if(_cookieIndex >= changeCookies.Count) {
-				_cookieIndex = changeCookies.Count - 2;
+				_cookieIndex = Mathf.Max(changeCookies.Count - 2, 0);
 				_isReverse = true;
 			}
 		}

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using gameConfig;
 using sg.gf.mina.Entity;
 using PathologicalGames;
+using System.Globalization;
 
 public class bulletManager : MonoSingleton<bulletManager>
 {
@@ -679,7 +680,7 @@ public class bulletManager : MonoSingleton<bulletManager>
         float speed = 60f;
         spawnBullet(angle,ownDeskIndex, 0,false, -1, 1,itemId,speed,time);
         
-        string str = angle+ "," +time+ "," +speed;
+        string str = angle.ToString(CultureInfo.InvariantCulture)+ "," +time.ToString(CultureInfo.InvariantCulture)+ "," +speed.ToString(CultureInfo.InvariantCulture);
         MileZa.Net.NetMgr.GetSingletonPtr().SendGetBombCoin(itemId, str);
     }
     /// <summary>
@@ -690,9 +691,9 @@ public class bulletManager : MonoSingleton<bulletManager>
     {
         string[] strs = bomeOther.vProps.Split(',');
 
-        float angle = float.Parse(strs[0]);
-        float time = float.Parse(strs[1]);
-        float speed = float.Parse(strs[2]);
+        float angle = float.Parse(strs[0], CultureInfo.InvariantCulture);
+        float time = float.Parse(strs[1], CultureInfo.InvariantCulture);
+        float speed = float.Parse(strs[2], CultureInfo.InvariantCulture);
         
         spawnBullet(angle, bomeOther.zuoweihao, 0, false, -1, 1, bomeOther.itemId, speed, time);
     }

@@ -144,7 +144,7 @@ public class GuidePanelUI : MonoSingleton<GuidePanelUI>
         {
             kv.Value.Hm.Pause();
             Vector3 uiPos = Global.GetWorldToUIPos(kv.Value.gameObject);
-            uiPoint.Add(uiPos, kv.Value);
+            uiPoint[uiPos] = kv.Value;
         }
         List<Vector3> SortListbyUIPos = uiPoint.Keys.ToList();
         SortListbyUIPos.Sort((x, y) =>

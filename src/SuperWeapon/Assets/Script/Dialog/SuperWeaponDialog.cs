@@ -56,7 +56,7 @@ public class SuperWeaponDialog : UIBase {
 	{
 		for(int i=0;i<Items.transform.childCount;i++)
 		{
-			Items.transform.GetChild(i).GetComponent<SuperWeapon>().Label_Count.text = Singleton<ItemDataMgr>.Instance.GetItemCount(Util.GetSuperWeaponItemIDByID(i+1)).ToString();
+			Items.transform.GetChild(i).GetComponent<SuperWeapon>().InitItem(i+1);
 		}
 	}
 

@@ -298,7 +298,7 @@ public class LevelUpDialog : UIBase
             WeaponInfoStruct data = Util.GetWeaponInfoById(mGameInfo.CurrentBatteryType);
             int level = (int)mGameInfo.WeaponInfo[mGameInfo.CurrentBatteryType].Level + data.LevelOffset + 1;
             int[] gunValue = new int[] { 5, 10, 50, 100, 300, 500, 700, 1000, 3000, 5000, 7000, 9999 };
-            mGameInfo.UserGameInfo.GunValue = gunValue[0];
+            mGameInfo.UserGameInfo.GunValue = gunValue[level];
             MonoSingleton<bulletManager>.Instance.CurrentGunValue = gunValue[level];
         }
 
