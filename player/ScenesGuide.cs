@@ -48,7 +48,7 @@ namespace Player
             GuideScene scene = Put<GuideScene>("UIGame2/Camera");
             GuideArea("areaSelf", new Vector3(-250f, -330f, 0f), 0f);
             GuideArea("areaOtherLeft", new Vector3(-250f, -330f, 0f), 0f).SetActive(false);
-            GuideArea("areaOtherRight", new Vector3(250f, -330f, 0f), 0f);
+            GuideArea("areaOtherRight", new Vector3(250f, -330f, 0f), 0f).SetActive(false);
             GuideArea("area2", new Vector3(250f, 330f, 0f), 180f);
             GuideArea("area3", new Vector3(-250f, 330f, 0f), 180f);
             // the sea behind the fish: its press, release and click aim and fire

@@ -213,7 +213,17 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                EnterWithGift(play);
+                // on a device whose decimals take a comma, the bomb's angle, time and speed still go as three numbers
+                string culture = Environment.GetEnvironmentVariable("LC_ALL");
+                Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
+                try
+                {
+                    EnterWithGift(play);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("LC_ALL", culture);
+                }
                 using (Other other = new Other(play, "tools-" + Guid.NewGuid().ToString("N")).Seated())
                 {
                     string menu = play.Do("click " + Room + "/prop/Bomb/BombButton", "show " + Room + "/prop/Bomb");
