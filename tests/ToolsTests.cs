@@ -49,9 +49,14 @@ namespace Tests
         // The starter gift of the mailbox (super weapons 21 x2, 22 x1; bombs 41 x3, 42 x1) into the bag, then to the room.
         static string EnterWithGift(Play play)
         {
-            Lobby(play).Do("click UI Root/Camera/MainMenuUI/Menu_Column/Button_Mail", "wait 0.5", "click UI Root/Camera/Panel_Mail/Sprite_MailBg/Panel/Template2",
+            return EnterFromLobby(TakeGift(Lobby(play)));
+        }
+
+        static Play TakeGift(Play play)
+        {
+            play.Do("click UI Root/Camera/MainMenuUI/Menu_Column/Button_Mail", "wait 0.5", "click UI Root/Camera/Panel_Mail/Sprite_MailBg/Panel/Template2",
                 "click UI Root/Camera/Panel_Mail/Sprite_GetBt", "wait 0.5", "click UI Root/Camera/Panel_Mail/Sprite_CloseBt");
-            return EnterFromLobby(play);
+            return play;
         }
 
         static string Fire(Play play)
@@ -246,7 +251,13 @@ namespace Tests
         {
             using (Play play = new Play())
             {
-                EnterWithGift(play);
+                // the list, seen in the lobby before the gift, counts it when opened again: a kind it brought can be sold
+                string lobby = "UI Root/Camera/SuperWeaponUI";
+                Lobby(play).Do("open SuperWeaponUI", "click " + lobby + "/Sprite_Close");
+                string sale = TakeGift(play).Do("open SuperWeaponUI", "click " + lobby + "/SuperWeaponDialog/Items/Item2/Button_Sale", "show " + lobby);
+                Assert.Contains("SaleDialog", sale);
+                play.Do("click " + lobby + "/Sprite_Close");
+                EnterFromLobby(play);
                 using (Other other = new Other(play, "tools-" + Guid.NewGuid().ToString("N")).Seated())
                 {
                     string list = play.Do("open SuperWeaponUI", "show " + Room + "/SuperWeaponUI/SuperWeaponDialog/Items");
