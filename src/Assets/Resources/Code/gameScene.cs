@@ -588,9 +588,6 @@ public class gameScene : MonoSingleton<gameScene>
 			gameInfo.swap(ref waitJoins[1], ref waitJoins[3]);
 			gameInfo.swap(ref waitJoins[0], ref waitJoins[2]);
 		}
-		//气泡文字以座位号结尾，bubbleEnd由此取座位
-		for(int i = 0; i < 4 ; i++)
-			areas[i].bubbleLabel.name = "bubbleLabel" + i;
 		
 		mArea = areas[ownDeskIndex];
 	}
