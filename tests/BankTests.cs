@@ -148,6 +148,12 @@ namespace Tests
             {
                 Registered(play, "13900000023").Do("click UI Root/Camera/MainMenuUI/Menu_Column/Button_bank", "wait 1");
                 Assert.Contains("请输入数量", play.Do("click " + Deposit + "/Button_exchange", "show " + Tip));
+                // amounts typed and deleted again: each preview shows zero
+                string cleared = play.Do("click " + Tip + "/ok", "input " + Deposit + "/Input_ConvertCharm 2000", "input " + Deposit + "/Input_ConvertCharm",
+                    "input " + Coins + "/Input_AccessCoinInput 2", "input " + Coins + "/Input_AccessCoinInput", "show " + Bank);
+                Assert.Contains("Labe_GetCoinTextContent label=\"0\"", cleared);
+                Assert.Contains("Label_coin_Content label=\"0\"", cleared);
+                Assert.DoesNotContain("Exception", cleared);
                 Assert.Contains("兑换数量须为1000的整数倍", play.Do("click " + Tip + "/ok", "input " + Deposit + "/Input_ConvertCharm 500",
                     "click " + Deposit + "/Button_exchange", "show " + Tip));
                 Assert.Contains("金币不足", play.Do("click " + Tip + "/ok", "input " + Deposit + "/Input_ConvertCharm 2000",

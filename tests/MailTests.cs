@@ -129,10 +129,19 @@ namespace Tests
                 other._sendMsg("c1", new object[0]);
                 MsgEntityLogin login = (MsgEntityLogin)Next(messages, MSGENTITY_TYPE.MSGENTITY_TYPE_LOGIN)["obj"];
                 string id = "m" + login.user.userid;
+                // the other takes its starter gift and gives two of the items to this player's mailbox
+                other._sendMsg("c47", new object[] { 2, 0 });
+                Next(messages, MSGENTITY_TYPE.MSGENTITY_TYPE_SynGetMailAttachment);
+                other._sendMsg("c48", new object[] { 1001, new[] { 41, 42 }, new[] { 1, 1 } });
+                Next(messages, MSGENTITY_TYPE.MSGENTITY_TYPE_SynItemFreeGive);
 
                 TakeStarterGift(play);
-                string confirm = play.Do("open BagDialogUI", "click " + Bag + "/Sprite_Item/Sprite_GiveMoreBtn", "click " + Grid + "Item1",
-                    "click " + Grid + "Item0", "click " + Bag + "/Sprite_More/Item0/Sprite_AddBtn", "input " + Bag + "/Sprite_More/Input_Email " + id,
+                string letters = play.Do("open BagDialogUI", "click " + Bag + "/Sprite_Item/Sprite_GiveMoreBtn", "click " + Grid + "Item1",
+                    "click " + Grid + "Item0", "click " + Bag + "/Sprite_More/Item0/Sprite_AddBtn", "input " + Bag + "/Sprite_More/Input_Email mabc",
+                    "click " + Bag + "/Sprite_More/Sprite_GiveBtn", "wait 0.5", "show " + Tip);
+                Assert.Contains("该玩家不存在", letters);
+                Assert.DoesNotContain("Exception", letters);
+                string confirm = play.Do("click " + Tip + "/ok", "input " + Bag + "/Sprite_More/Input_Email " + id,
                     "click " + Bag + "/Sprite_More/Sprite_GiveBtn", "wait 0.5", "show " + Bag + "/Sprite_GiveConfirm");
                 Assert.Contains("确定赠送给" + login.user.strNickName + "（邮箱ID：" + id + "）：青铜鱼雷*2 白银鱼雷*1", Flat(confirm));
                 string given = Flat(play.Do("click " + Bag + "/Sprite_GiveConfirm/Sprite_OkBtn", "wait 0.5", "show " + Tip, "show " + Grid));
@@ -146,6 +155,13 @@ namespace Tests
                 Assert.Equal("Guest1001", received.sender);
                 Assert.Equal(new[] { new[] { 41, 2 }, new[] { 42, 1 } }, received.attachment);
                 other.SocketClose();
+
+                // the starter gift's four attachments, then the other's two: only those two are listed
+                string affix = play.Do("click " + Bag + "/Sprite_CloseBtn", "click " + MailButton, "wait 0.5", "click " + Rows + "Template2",
+                    "click " + Rows + "Template3", "show " + Mail + "/obj_Affix/Panel");
+                Assert.Contains("Template2", affix);
+                Assert.DoesNotContain("Template3", affix);
+                Assert.DoesNotContain("Template4", affix);
             }
         }
 
@@ -164,12 +180,28 @@ namespace Tests
                     "input " + one + "Input_Num 1", "click " + one + "Sprite_OkBtn", "wait 0.5", "show " + Tip);
                 Assert.Contains("GOT EXCEPTION : 19 with msg : c51", unknown);
                 Assert.Contains("该玩家不存在", unknown);
+                string prefix = play.Do("click " + Tip + "/ok", "click " + Bag + "/Sprite_One/Sprite_GiveBtn", "input " + one + "Input_Email m",
+                    "input " + one + "Input_Num 1", "click " + one + "Sprite_OkBtn", "wait 0.5", "show " + Tip);
+                Assert.Contains("该玩家不存在", prefix);
+                Assert.DoesNotContain("Exception", prefix);
+
+                // all of the last item given away: the bag shows the one left
+                string all = play.Do("click " + Tip + "/ok", "click " + Grid + "Item1", "click " + Bag + "/Sprite_One/Sprite_GiveBtn",
+                    "input " + one + "Input_Email m1001", "input " + one + "Input_Num 3", "click " + one + "Sprite_OkBtn", "wait 0.5",
+                    "click " + Bag + "/Sprite_GiveConfirm/Sprite_OkBtn", "wait 0.5", "show " + Tip, "show " + Bag + "/Sprite_One");
+                Assert.Contains("赠送成功", all);
+                Assert.Contains("Label_Desc label=\"白银鱼雷 ×1：发射后炸出更多金币\"", all);
+                Assert.DoesNotContain("Exception", all);
 
                 // the super-weapon gift dialog's own confirmation, here to the player's own mailbox
                 string gave = Super + "/GaveDialog/";
-                string confirm = play.Do("click " + Tip + "/ok", "click " + Bag + "/Sprite_CloseBtn", "open SuperWeaponUI",
-                    "click " + Super + "/SuperWeaponDialog/Items/Item1/Button_Give", "input " + gave + "Input_Email m1001",
-                    "input " + gave + "Input_GaveCount 1", "click " + gave + "Button_Gave", "wait 0.5", "show " + gave + "GaveConfirmDialog");
+                string noId = play.Do("click " + Tip + "/ok", "click " + Bag + "/Sprite_CloseBtn", "open SuperWeaponUI",
+                    "click " + Super + "/SuperWeaponDialog/Items/Item1/Button_Give", "input " + gave + "Input_Email m",
+                    "input " + gave + "Input_GaveCount 1", "click " + gave + "Button_Gave", "wait 0.5", "show " + Tip);
+                Assert.Contains("该玩家不存在", noId);
+                Assert.DoesNotContain("Exception", noId);
+                string confirm = play.Do("click " + Tip + "/ok", "input " + gave + "Input_Email m1001", "click " + gave + "Button_Gave", "wait 0.5",
+                    "show " + gave + "GaveConfirmDialog");
                 Assert.Contains("确定将1个超能炮赠送给Guest1001（邮箱ID：m1001，ID：1001）吗？", confirm);
                 string given = play.Do("click " + gave + "GaveConfirmDialog/Button_Ok", "wait 0.5", "show " + Tip, "show " + Super + "/GaveDialog");
                 Assert.Contains("赠送成功", given);

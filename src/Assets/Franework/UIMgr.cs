@@ -25,10 +25,12 @@ public class UIMgr : Singleton<UIMgr>
         Transform camera = SceneMgr.Instance.UIRoot.transform.FindChild("Camera");
         Transform trans = camera;
         UIBase panel = null;
+        bool bMade = false;     // 路径上已有节点是新生成的：其下预制体里的面板同样要初始化并隐藏
         foreach (string strName in strPath.Split('/'))
         {
             Transform child = FindChild(trans, strName);
-            bool bNew = child == null;
+            bMade = bMade || child == null;
+            bool bNew = bMade;
             if (bNew)
             {
                 if (trans == camera)

@@ -226,7 +226,7 @@ public class ShopDataMgr : Singleton<ShopDataMgr>
     {
         Reset();
         
-        for (int k = 0; k < m_iTagsID.Length; ++k)
+        for (int k = 0; k < m_iTagsID.Length && k < tags.Length; ++k)
         {
             m_iTagsID[k] = tags[k].id;
         }

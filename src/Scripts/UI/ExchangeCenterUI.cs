@@ -490,9 +490,9 @@ public class ExchangeCenterUI : UIBase
     #region Update
     protected void UpdateUI()
     {
-        if (!this.gameObject.activeSelf) return;
         if (gameInfo.getInstance().MiddleScene != null)
             LoadingUI.Instance.CloseLoading(LoadingTypeE.em_Type_Exchange);
+        if (!this.gameObject.activeSelf) return;
 
         if (m_objReal.activeSelf)
         {

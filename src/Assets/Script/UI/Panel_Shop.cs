@@ -234,10 +234,10 @@ public class Panel_Shop : UIBase
             case emShopTab.em_Shop_Diamond:
                 objPanel = m_objDiamondPanel;
                 objCreate = m_objDiamondCreate;
-                objTemplate = m_objCoinTemplate;
+                objTemplate = m_objDiamondTemplate;
                 fPageGoodNum = 6;
-                fStartX = m_fCoinStartX;
-                fOffsetX = m_fCoinOffsetX;
+                fStartX = m_fDiamondStartX;
+                fOffsetX = m_fDiamondOffsetX;
                 iCount = Singleton<ShopDataMgr>.Instance.DiamondList.Count;
                 break;
             case emShopTab.em_Shop_Gift:
@@ -399,7 +399,7 @@ public class Panel_Shop : UIBase
             }
         }
 
-        for (; objPanel.transform.childCount >= i; ++i)
+        for (int iPanelChildCount = objPanel.transform.childCount; iPanelChildCount >= i; ++i)
         {
             tmpSB.Length = 0;
             tmpSB.Append("Template");

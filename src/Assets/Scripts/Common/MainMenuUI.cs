@@ -96,8 +96,8 @@ public class MainMenuUI : UIBase {
             prefabObj = _rowMenu.transform.FindChild(_sb.ToString()).gameObject;
             UIEventListener.Get(prefabObj).onClick = _rowActions[i];
             TweenPosition aPos = prefabObj.GetComponent<TweenPosition>();
-            aPos.from = new Vector3(prefabObj.transform.position.x, 60);
-            aPos.to = new Vector3(prefabObj.transform.position.x, _rowY + 110 * i);
+            aPos.from = new Vector3(prefabObj.transform.localPosition.x, 60);
+            aPos.to = new Vector3(prefabObj.transform.localPosition.x, _rowY + 110 * i);
             aPos.duration = 0.05f * (i+1);
         }
 #endregion

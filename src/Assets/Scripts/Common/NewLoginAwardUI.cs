@@ -223,7 +223,7 @@ public class NewLoginAwardUI : UIBase
             m_lbVipGoldNum.text = string.Format(strScaleFmt, vip, System.Convert.ToInt32(scaleD * 100));
         }
 
-        int randomIndex = rm.Next(4);
+        int randomIndex = rm.Next(3);
         if (gameInfo.getInstance().UserIsBind == 1)
         {
             m_lbTips.text = m_RandomTips[randomIndex];

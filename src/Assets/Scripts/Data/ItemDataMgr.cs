@@ -305,7 +305,7 @@ public class ItemDataMgr : Singleton<ItemDataMgr>
             GaveDialog.Instance.HandleQueryMailInfo(iMailID, iUserID, strNickName);
         }
 
-        LoadingUI.Instance.CloseLoading(LoadingTypeE.em_Type_Item);
+        LoadingUI.Instance.CloseLoading(LoadingTypeE.em_Type_Mail);
     }
 
     public void PearlNumNotify(int iNum)

@@ -7,6 +7,7 @@ public class TurntableTipsDialog : UIBase
     private GameObject mbtnClose;
     private GameObject mbtnok;
     private GameObject mbtnContinue;
+    private float mOkX;                 // 确定按钮原来的位置
 
     private string Reward;
     private Transform mTrans;
@@ -45,6 +46,7 @@ public class TurntableTipsDialog : UIBase
         mbtnClose = m_cahchedTransform.Find("Btn_close").gameObject;
         mbtnok = m_cahchedTransform.Find("Btn_ok").gameObject;
         mbtnContinue = m_cahchedTransform.Find("Btn_Continue").gameObject;
+        mOkX = mbtnok.transform.localPosition.x;
 
         UIEventListener.Get(mbtnClose).onClick = onCloseBtClick;
         UIEventListener.Get(mbtnok).onClick = onOkBtClick;
@@ -70,6 +72,11 @@ public class TurntableTipsDialog : UIBase
         {
             mbtnContinue.SetActive(false);
             mbtnok.transform.localPosition = new Vector3(-6f, mbtnok.transform.localPosition.y, mbtnok.transform.localPosition.z);
+        }
+        else
+        {
+            mbtnContinue.SetActive(true);
+            mbtnok.transform.localPosition = new Vector3(mOkX, mbtnok.transform.localPosition.y, mbtnok.transform.localPosition.z);
         }
         if ((int)arglist[0] == 0)
         {

@@ -52,6 +52,7 @@ public class TurntableUI : UIBase
     private int[] m_arrItemID = new int[ItemCount];     // 各格子的奖品ID
     private int m_iCurIndex;                            // 当前高亮的格子
     private bool m_bRolling;                            // 是否在抽奖中
+    private int m_iSelectID = -1;                       // 抽中的奖品ID，转盘停下前有效
 
     protected override void V_Init()
     {
@@ -110,8 +111,19 @@ public class TurntableUI : UIBase
     // 服务器返回中奖的奖品ID：转到该格子停下
     public void OnSelectItem(MsgEntityTurntable info)
     {
+        m_iSelectID = info.SelectID;
         int target = Array.IndexOf(m_arrItemID, info.SelectID);
         StartCoroutine(RollToItem(target, info.SelectID));
+    }
+
+    // 转动中关闭界面会停掉转动：再打开时接着转到中奖的格子
+    void OnEnable()
+    {
+        if (m_iSelectID != -1)
+        {
+            StopAllCoroutines();
+            StartCoroutine(RollToItem(Array.IndexOf(m_arrItemID, m_iSelectID), m_iSelectID));
+        }
     }
 
     IEnumerator RollToItem(int target, int selectID)
@@ -133,6 +145,7 @@ public class TurntableUI : UIBase
         }
 
         m_bRolling = false;
+        m_iSelectID = -1;
         UpdateUi();
         TurntableTipsDialog.Instance.Show(1, selectID);
     }

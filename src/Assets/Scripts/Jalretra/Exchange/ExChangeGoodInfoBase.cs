@@ -107,7 +107,7 @@ public class ExChangeGoodInfoBase : UIBase
        {
            return false;
        }
-       if (tmpInfo.m_iSurplus <= 0 || Singleton<ExchangeDataMgr>.Instance.CurPearlNum < tmpInfo.m_iPrice)
+       if (tmpInfo.m_iSurplus <= 0 || Singleton<ExchangeDataMgr>.Instance.CurPearlNum < Mathf.CeilToInt(tmpInfo.m_iPrice*tmpInfo.m_fDiscount))
        {
            return false;
        }

@@ -308,7 +308,8 @@ public class MailUI : UIBase
             m_dicMail.Add(mail.m_iMailID, tempObj.GetComponent<MailInfo>());
         }
         
-        while (m_objMailPanel.transform.childCount >= i)
+        int iPanelChildCnt = m_objMailPanel.transform.childCount;
+        while (iPanelChildCnt >= i)
         {
             strName.Length = 0;
             strName.Append("Template");
@@ -411,7 +412,8 @@ public class MailUI : UIBase
             }
         }
 
-        while (m_objAffixPanel.transform.childCount >= i)
+        int iPanelChildCnt = m_objAffixPanel.transform.childCount;
+        while (iPanelChildCnt >= i)
         {
             strName.Length = 0;
             strName.Append("Template");

@@ -236,7 +236,9 @@ public class FortuneCenterUI : UIBase
     /// </summary>
     private void OnStorageInput()
     {
-        m_LabGetCoinTextContent.text = (long.Parse(m_InpAccessCharmNum.value) / 1000).ToString();
+        long charmNum;                                                                          //输入框的数字，非数字时为0
+        long.TryParse(m_InpAccessCharmNum.value, out charmNum);
+        m_LabGetCoinTextContent.text = (charmNum / 1000).ToString();
     }
 
     /// <summary>
@@ -245,7 +247,7 @@ public class FortuneCenterUI : UIBase
     private void OnInputChanged()
     {
         long result = 0;                                                                        //输入框的数字
-        result = Convert.ToInt64(m_InpAccessGoldCoinNum.value);
+        long.TryParse(m_InpAccessGoldCoinNum.value, out result);
         m_GetCoinContent.text = (result * 1000).ToString();
     }
 
@@ -291,7 +293,7 @@ public class FortuneCenterUI : UIBase
         long count = 0;
         if (!string.IsNullOrEmpty(m_InpAccessGoldCoinNum.value.Trim()))
         {
-            count = long.Parse(m_InpAccessGoldCoinNum.value.Trim());
+            long.TryParse(m_InpAccessGoldCoinNum.value.Trim(), out count);
         }
 
         if (count <= 0)
@@ -330,7 +332,8 @@ public class FortuneCenterUI : UIBase
 
         if (m_InpAccessCharmNum.value != string.Empty && !m_InpAccessCharmNum.value.Equals("null") && m_InpAccessCharmNum.value != "0")
         {
-            long count = long.Parse(m_InpAccessCharmNum.value);
+            long count;
+            long.TryParse(m_InpAccessCharmNum.value, out count);
 
             if (count > maxCount)
             {

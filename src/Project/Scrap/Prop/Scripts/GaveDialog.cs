@@ -134,15 +134,15 @@ public class GaveDialog : UIBase
         }
 
         string substr = Input_Email.value.Substring(0, 1);
-        if (substr != "m")
+        int iMailID;
+        if (substr != "m" || !int.TryParse(Input_Email.value.Substring(1), out iMailID))
         {
             Singleton<NetStateHandle>.Instance.handleException(MileZa.Net.LOCAL_ERROR_CODE.EC_NoUser);
             return;
         }
         else
         {
-            substr = Input_Email.value.Substring(1);
-            Singleton<ItemDataMgr>.Instance.SendQueryUserInfoByMailID(int.Parse(substr));
+            Singleton<ItemDataMgr>.Instance.SendQueryUserInfoByMailID(iMailID);
         }
     }
 

@@ -67,6 +67,10 @@ public class LoadingUI : UIBase
             gameObject.SetActive(true);
             if (delaySec > 0)
             {
+                if (_outCloseIE != null)
+                {
+                    StopCoroutine(_outCloseIE);
+                }
                 _outCloseIE = StartCoroutine(LoadingTipOutEnumerator(delaySec, loadingType));
             }
 

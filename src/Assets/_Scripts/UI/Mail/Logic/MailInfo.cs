@@ -65,7 +65,7 @@ public class MailInfo : UIBase
 	
 	public void UpdateAffixState()
 	{		
-		Mail mail = Singleton<MailDataMgr>.Instance.GetMail(m_iMailIdx);
+		Mail mail = Singleton<MailDataMgr>.Instance.GetMailByID(m_iMailID);
 		
 		if( mail.m_btReadState==2)
 		{
@@ -107,8 +107,8 @@ public class MailInfo : UIBase
 		m_parent.SELECT_MAIL_ID = m_iMailID;
 		
 		//更新阅读状态
-		Mail mail = Singleton<MailDataMgr>.Instance.GetMail(m_iMailIdx);
-		if(mail.m_btReadState==0)
+		Mail mail = Singleton<MailDataMgr>.Instance.GetMailByID(m_iMailID);
+		if(mail!=null && mail.m_btReadState==0)
 		{
 			Singleton<MailDataMgr>.Instance.UpdateReadState(m_iMailID,1);
 		}

@@ -286,6 +286,10 @@ public class BagDialogUI : UIBase
 		}
 		else
 		{
+			if(_selectIndex >= _itemShow.Count)
+			{
+				_selectIndex = 0;	// 选中的道具已送完，改选第一个
+			}
 			ShowObj(_showObjType);
 		}
 	}
@@ -469,7 +473,7 @@ public class BagDialogUI : UIBase
 					s += _selectDic[index].num;
 					num++;
 				}
-				switch(num)
+				switch(_selectDic[index] == null ? 0 : num)	// 空格子不加分隔
 				{
 				case 1:
 					s += "\n";
@@ -574,17 +578,16 @@ public class BagDialogUI : UIBase
 		ShowObj(ShowObjType.One);
 
 		string strID = _oneInputEmail.value.Substring(0, 1);
-		if(!string.Equals(strID, "m"))
+		int iMailID;
+		if(!string.Equals(strID, "m") || !int.TryParse(_oneInputEmail.value.Substring(1), out iMailID))	// 将输入的用户mail字符串去掉前缀转换为数值
 		{
 			// 输入信息非mailid,不允许查询，提示
 			Singleton<NetStateHandle>.Instance.handleException(MileZa.Net.LOCAL_ERROR_CODE.EC_NoUser);
 		}
 		else
 		{
-			// 将输入的用户mail字符串去掉前缀转换为数值
-			strID = _oneInputEmail.value.Substring(1);
 			// 发送查询请求查询对应的数值玩家mailID
-			ItemDataMgr.Instance.SendQueryUserInfoByMailID(int.Parse(strID));
+			ItemDataMgr.Instance.SendQueryUserInfoByMailID(iMailID);
 		}
 	}
 
@@ -623,17 +626,16 @@ public class BagDialogUI : UIBase
 		}
 
 		string strID = _moreInputEmail.value.Substring(0, 1);
-		if(!string.Equals(strID, "m"))
+		int iMailID;
+		if(!string.Equals(strID, "m") || !int.TryParse(_moreInputEmail.value.Substring(1), out iMailID))	// 将输入的用户mail字符串去掉前缀转换为数值
 		{
 			// 输入信息非mailid,不允许查询，提示
 			Singleton<NetStateHandle>.Instance.handleException(MileZa.Net.LOCAL_ERROR_CODE.EC_NoUser);
 		}
 		else
 		{
-			// 将输入的用户mail字符串去掉前缀转换为数值
-			strID = _moreInputEmail.value.Substring(1);
 			// 发送查询请求查询对应的数值玩家mailID
-			ItemDataMgr.Instance.SendQueryUserInfoByMailID(int.Parse(strID));
+			ItemDataMgr.Instance.SendQueryUserInfoByMailID(iMailID);
 		}
 	}
 
