@@ -220,6 +220,11 @@ namespace Tests
                 Assert.Contains("Label_Pearl label=\"980\"", wheel);
                 coins += CheckStop(wheel);
 
+                // closed while it rolls: opened again, it rolls on to the prize
+                wheel = play.Do("click " + WheelTips + "/Btn_Continue", "wait 0.5", "click " + Wheel + "/Btn_close", "open TurntableUI", "wait 4", "show " + Wheel);
+                Assert.Contains("Label_Pearl label=\"970\"", wheel);
+                coins += CheckStop(wheel);
+
                 play.Do("click " + WheelTips + "/Btn_ok", "click " + Wheel + "/Btn_close", "click UI Root/Camera/MainMenuUI/Menu_Column/Button_bank", "wait 1");
                 Assert.Equal((1000 + coins) + "/0", Balances(play));
             }

@@ -121,7 +121,6 @@ public class TurntableUI : UIBase
     {
         if (m_iSelectID != -1)
         {
-            StopAllCoroutines();
             StartCoroutine(RollToItem(Array.IndexOf(m_arrItemID, m_iSelectID), m_iSelectID));
         }
     }
