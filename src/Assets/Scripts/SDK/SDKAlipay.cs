@@ -184,7 +184,7 @@ public class SDKAlipay : SDKBase
             {
                 return;
             }
-            NetMgr.GetSingletonPtr().SendSDKLogin(strID, 15);
+            NetMgr.GetSingletonPtr().SendSDKLogin(strID, Defines.LoginChannel.CHANNEL_AND_ALI);
         }
     }
 

@@ -178,7 +178,7 @@ public class SDKBaiDu : SDKBase
             {
                 return;
             }
-            NetMgr.GetSingletonPtr().SendSDKLogin(token, 16);
+            NetMgr.GetSingletonPtr().SendSDKLogin(token, Defines.LoginChannel.CHANNEL_AND_BAIDU);
         }
     }
 

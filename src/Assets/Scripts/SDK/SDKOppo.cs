@@ -145,7 +145,7 @@ public class SDKOppo : SDKBase
             {
                 return;
             }
-            NetMgr.GetSingletonPtr().SendSDKLogin(strID, 16);
+            NetMgr.GetSingletonPtr().SendSDKLogin(strID, Defines.LoginChannel.CHANNEL_AND_OPPO);
         }
     }
 

@@ -200,12 +200,12 @@ public class SDKTencent : SDKBase
             int iHallID = 0;
             if (strChannel == "1")
             {           
-                iHallID = 11;
+                iHallID = LoginChannel.CHANNEL_YSDK_QQ;
                 PayChannel = PayChannelE.Pay_Channel_And_QQ;
             }
             else if (strChannel == "2")
             {           
-                iHallID = 12;
+                iHallID = LoginChannel.CHANNEL_YSDK_WX;
                 PayChannel = PayChannelE.Pay_Channel_And_WX;
             }
             else
