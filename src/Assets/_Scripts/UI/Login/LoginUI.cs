@@ -218,7 +218,7 @@ public class LoginUI : UIBase {
         else
         {
             //产生新的账号，并设置第一次启动的加载页面
-            userAccount = ((MonoSingleton<netManager>.Instance)).getUDID();
+            userAccount = MonoSingleton<netManager>.Instance.getUDID();
             userId = -1;
         }
         gameInfo.getInstance().UserNickName = "Guest";
