@@ -499,7 +499,7 @@ public class netManager : MonoSingleton<netManager>
 
                 Singleton<NetStateHandle>.Instance.handleException((LOCAL_ERROR_CODE)ex.type);
 
-                if (ex.type == 19 || ex.type == 43)
+                if (ex.type == (int)LOCAL_ERROR_CODE.EC_NoUser || ex.type == (int)LOCAL_ERROR_CODE.EC_Paymoney_DataError)
                 {
                     LoadingUI.Instance.CloseLoading(LoadingTypeE.em_Type_IosBuy);
                 }
