@@ -282,15 +282,15 @@ public class gameInfo
         for (int i = 0; i < loginInfo.awardCount; i++)
         {
             MinaAward award = loginInfo.awards[i];
-            if (award.type == 0) //登陆奖励
+            if (award.type == (int)gameConfig.AwardType.Login) //登陆奖励
             {
                 mLoginAward = new loginAward(award.awardid, (byte)award.param1, award.param2);
             }
-            else if (award.type == 1)//在线奖励
+            else if (award.type == (int)gameConfig.AwardType.OnLine)//在线奖励
             {
                 mOnlineAward = new onlineAward(award.awardid, (byte)award.param1);
             }
-            else if (award.type == 2)//成就
+            else if (award.type == (int)gameConfig.AwardType.Achieve)//成就
             {
                 mAchieveAwards.Add(new achieveAward(award.awardid, (byte)award.param1, (byte)award.param2));
             }
@@ -509,7 +509,7 @@ public class gameInfo
     /// <param name="award"></param>
     public void handleGetAward(MinaAward award)
     {
-        if (award.type == 1)  //台阶奖励领取是最后做服务器回发
+        if (award.type == (int)gameConfig.AwardType.OnLine)  //台阶奖励领取是最后做服务器回发
         {
             mOnlineAward = new onlineAward(award.awardid, (byte)award.param1);
         }
@@ -522,7 +522,7 @@ public class gameInfo
     /// <param name="award"></param>
     public void handleGetAwardOk(MinaAward award)
     {
-        if (award.type == 1)  //台阶奖励
+        if (award.type == (int)gameConfig.AwardType.OnLine)  //台阶奖励
         {
             if (award.param1 == gameConfig.GameData.onlineAwardTime.Length - 1)  //param1是级数,  onlinetype奖励级数
             {
@@ -547,7 +547,7 @@ public class gameInfo
             //刷新现有在线奖励
             mOnlineAward = null;
         }
-        else if (award.type == 0)  //登陆
+        else if (award.type == (int)gameConfig.AwardType.Login)  //登陆
         {
             //刷新现有在线奖励
             mLoginAward = null;
