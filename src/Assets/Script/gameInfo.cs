@@ -734,7 +734,7 @@ public class gameInfo
     public bool isInScreen(Vector3 pos)
     {
 
-        if (pos.x > 53.34f || pos.x < -53.34f || pos.z < -30 || pos.z > 30)
+        if (pos.x > gameConfig.ScreenEdge.maxRight || pos.x < gameConfig.ScreenEdge.maxLeft || pos.z < gameConfig.ScreenEdge.maxBack || pos.z > gameConfig.ScreenEdge.maxForward)
         {
             return false;
         }
