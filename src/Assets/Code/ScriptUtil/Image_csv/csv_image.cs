@@ -666,7 +666,7 @@ public class Util : UnityEngine.MonoBehaviour
 
     public static bool IsSpecialBattery(int batteryType)
     {
-        if (batteryType == 21 || batteryType == 22)
+        if (batteryType == Defines.SpecialBatteryType.chaoneng || batteryType == Defines.SpecialBatteryType.zuantou)
             return true;
         else
             return false;
@@ -675,7 +675,7 @@ public class Util : UnityEngine.MonoBehaviour
     //特殊炮台(21超能炮,22钻头炮)对应的资源序号,排在普通炮台0~4之后
     public static int ChangeSpecialBatteryIndex(int batteryType)
     {
-        if (batteryType == 21)
+        if (batteryType == Defines.SpecialBatteryType.chaoneng)
             return 5;
         else
             return 6;
@@ -696,7 +696,7 @@ public class Util : UnityEngine.MonoBehaviour
 
     public static bool IsBombProp(int propType)
     {
-        if (propType == 41 || propType == 42 || propType == 43 || propType == 44 || propType == 45)
+        if (propType == Defines.PropType.bomb_putong || propType == Defines.PropType.bomb_baiyin || propType == Defines.PropType.bomb_huangjin || propType == Defines.PropType.bomb_zijin || propType == Defines.PropType.bomb_qicai)
             return true;
         else
             return false;
