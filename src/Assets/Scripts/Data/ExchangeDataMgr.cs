@@ -122,7 +122,7 @@ public class ExchangeDataMgr : Singleton<ExchangeDataMgr>
 
     public void SendQueryPearlNum()
     {
-        NetMgr.GetSingletonPtr().sendQueryDataNum(14);
+        NetMgr.GetSingletonPtr().sendQueryDataNum(Defines.PropType.pearl);
     }
 
     public void SendQueryRealData()

@@ -200,7 +200,7 @@ public class ItemDataMgr : Singleton<ItemDataMgr>
                 int id = iItemID[i];
 
                 ItemData itemD = new ItemData();
-                if (id == 14)
+                if (id == Defines.PropType.pearl)
                 {
                     itemD.SetNumChangeNotify(PearlNumNotify);
                 }
