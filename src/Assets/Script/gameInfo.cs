@@ -423,7 +423,7 @@ public class gameInfo
         mUserGameInfo = new userGameInfo(selfEnterDeskInfo.userofdesk, selfEnterDeskInfo.zhuohao);
         int weaponLevelOffset = Util.GetWeaponInfoById(mCurrentBatteryType).LevelOffset;
         int weaponLevel = mWeaponInfo[mCurrentBatteryType].Level;
-        mUserGameInfo.MaxGunValue = Convert.ToInt32(Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponLevel).value);
+        mUserGameInfo.MaxGunValue = Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponLevel).value;
         mUserGameInfo.GunValue = mUserGameInfo.MinGunValue;
         mUserGameInfo.MinGunValue = gameConfig.GameData.WeaponMinGunValue[mCurrentBatteryType]; //MinGunValue直接设置成min值
 
@@ -479,7 +479,7 @@ public class gameInfo
         if (weaponInfo.weapontype == mCurrentBatteryType)
         {
             int weaponLevelOffset = Singleton<HawkResource>.Instance.GetWeaponInfo(weaponInfo.weapontype).LevelOffset;
-            mUserGameInfo.MaxGunValue = Convert.ToInt32(Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponInfo.forcelevel).value);
+            mUserGameInfo.MaxGunValue = Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponInfo.forcelevel).value;
         }
         //保存武器等级信息
         mWeaponInfo[weaponInfo.weapontype].Level = weaponInfo.forcelevel;

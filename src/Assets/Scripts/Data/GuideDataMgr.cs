@@ -224,7 +224,7 @@ public class GuideDataMgr :Singleton<GuideDataMgr>
         byte playerLevel = gameInfo.getInstance().WeaponInfo[type].Level;
 
         WeaponFocusStruct weaponInfo = Singleton<HawkResource>.Instance.LoadWeaponFocus(playerLevel + weapon.LevelOffset+1);
-        int costCoin = (int)weaponInfo.cost;
+        int costCoin = weaponInfo.cost;
         if (playerLevel + weapon.LevelOffset < 10)
         {
             if (gameInfo.getInstance().UserSelf.DiamondCount >= costCoin)
