@@ -282,15 +282,15 @@ public class gameInfo
         for (int i = 0; i < loginInfo.awardCount; i++)
         {
             MinaAward award = loginInfo.awards[i];
-            if (award.type == 0) //登陆奖励
+            if (award.type == (int)gameConfig.AwardType.Login) //登陆奖励
             {
                 mLoginAward = new loginAward(award.awardid, (byte)award.param1, award.param2);
             }
-            else if (award.type == 1)//在线奖励
+            else if (award.type == (int)gameConfig.AwardType.OnLine)//在线奖励
             {
                 mOnlineAward = new onlineAward(award.awardid, (byte)award.param1);
             }
-            else if (award.type == 2)//成就
+            else if (award.type == (int)gameConfig.AwardType.Achieve)//成就
             {
                 mAchieveAwards.Add(new achieveAward(award.awardid, (byte)award.param1, (byte)award.param2));
             }
@@ -423,7 +423,7 @@ public class gameInfo
         mUserGameInfo = new userGameInfo(selfEnterDeskInfo.userofdesk, selfEnterDeskInfo.zhuohao);
         int weaponLevelOffset = Util.GetWeaponInfoById(mCurrentBatteryType).LevelOffset;
         int weaponLevel = mWeaponInfo[mCurrentBatteryType].Level;
-        mUserGameInfo.MaxGunValue = Convert.ToInt32(Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponLevel).value);
+        mUserGameInfo.MaxGunValue = Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponLevel).value;
         mUserGameInfo.GunValue = mUserGameInfo.MinGunValue;
         mUserGameInfo.MinGunValue = gameConfig.GameData.WeaponMinGunValue[mCurrentBatteryType]; //MinGunValue直接设置成min值
 
@@ -479,7 +479,7 @@ public class gameInfo
         if (weaponInfo.weapontype == mCurrentBatteryType)
         {
             int weaponLevelOffset = Singleton<HawkResource>.Instance.GetWeaponInfo(weaponInfo.weapontype).LevelOffset;
-            mUserGameInfo.MaxGunValue = Convert.ToInt32(Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponInfo.forcelevel).value);
+            mUserGameInfo.MaxGunValue = Singleton<HawkResource>.Instance.LoadWeaponFocus(weaponLevelOffset + weaponInfo.forcelevel).value;
         }
         //保存武器等级信息
         mWeaponInfo[weaponInfo.weapontype].Level = weaponInfo.forcelevel;
@@ -509,7 +509,7 @@ public class gameInfo
     /// <param name="award"></param>
     public void handleGetAward(MinaAward award)
     {
-        if (award.type == 1)  //台阶奖励领取是最后做服务器回发
+        if (award.type == (int)gameConfig.AwardType.OnLine)  //台阶奖励领取是最后做服务器回发
         {
             mOnlineAward = new onlineAward(award.awardid, (byte)award.param1);
         }
@@ -522,7 +522,7 @@ public class gameInfo
     /// <param name="award"></param>
     public void handleGetAwardOk(MinaAward award)
     {
-        if (award.type == 1)  //台阶奖励
+        if (award.type == (int)gameConfig.AwardType.OnLine)  //台阶奖励
         {
             if (award.param1 == gameConfig.GameData.onlineAwardTime.Length - 1)  //param1是级数,  onlinetype奖励级数
             {
@@ -547,7 +547,7 @@ public class gameInfo
             //刷新现有在线奖励
             mOnlineAward = null;
         }
-        else if (award.type == 0)  //登陆
+        else if (award.type == (int)gameConfig.AwardType.Login)  //登陆
         {
             //刷新现有在线奖励
             mLoginAward = null;
@@ -734,7 +734,7 @@ public class gameInfo
     public bool isInScreen(Vector3 pos)
     {
 
-        if (pos.x > 53.34f || pos.x < -53.34f || pos.z < -30 || pos.z > 30)
+        if (pos.x > gameConfig.ScreenEdge.maxRight || pos.x < gameConfig.ScreenEdge.maxLeft || pos.z < gameConfig.ScreenEdge.maxBack || pos.z > gameConfig.ScreenEdge.maxForward)
         {
             return false;
         }
