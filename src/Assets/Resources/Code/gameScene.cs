@@ -1101,7 +1101,7 @@ public class gameScene : MonoSingleton<gameScene>
 			}
 			
 			prop.useProgress[i].gameObject.SetActive(false);
-			mGameInfo.CurrentProp &= ~(1 << (i & 31));
+			mGameInfo.CurrentProp &= ~(1 << i);
 
 		}
 		
@@ -1151,7 +1151,7 @@ public class gameScene : MonoSingleton<gameScene>
 			
 				if(!hasSendPayProp[index])
 				{
-					mGameInfo.CurrentProp |= (1 << (index & 31));
+					mGameInfo.CurrentProp |= (1 << index);
 		
 					AtlasMaster.Instance.AssignSprite(prop.attributeSps[index], _suodingStrs[1]);
 					hasSendPayProp[index] = true;
@@ -1162,7 +1162,7 @@ public class gameScene : MonoSingleton<gameScene>
 					AtlasMaster.Instance.AssignSprite(prop.attributeSps[index], _suodingStrs[0]);
 					hasSendPayProp[index] = false;
 					prop.useProgress[index].gameObject.SetActive(false);
-					mGameInfo.CurrentProp &= ~(1 << (index & 31));
+					mGameInfo.CurrentProp &= ~(1 << index);
 					tryFindLockFish = false;
 				}
 			} else {
@@ -1174,7 +1174,7 @@ public class gameScene : MonoSingleton<gameScene>
                     {
                         //已经拥有道具
                         prop.useProgress[index].gameObject.SetActive(true);
-                        mGameInfo.CurrentProp |= (1 << (index & 31));
+                        mGameInfo.CurrentProp |= (1 << index);
 
                         NetMgr.GetSingletonPtr().SendUseDaoju(mGameInfo.UserGameInfo.TableId, ownDeskIndex, index);
                         StartCoroutine(waitPropUseOver(index));
@@ -1287,7 +1287,7 @@ public class gameScene : MonoSingleton<gameScene>
 		//消息返回不再记录
 		hasSendPayProp[propType] = false;
 	    prop.useProgress[propType].gameObject.SetActive(true);
-	    mGameInfo.CurrentProp |= (1 << (propType & 31));
+	    mGameInfo.CurrentProp |= (1 << propType);
 	    StartCoroutine(waitPropUseOver(propType));
 	    if (propType == (byte)MileZa.Protocol.PropType.PROP_AUTO)
 	    {
@@ -1328,7 +1328,7 @@ public class gameScene : MonoSingleton<gameScene>
 	    }
 	    
 	    prop.useProgress[index].gameObject.SetActive(false);
-	    mGameInfo.CurrentProp &= ~(1 << (index & 31));
+	    mGameInfo.CurrentProp &= ~(1 << index);
 	}
 	
 	//更新道具数量
