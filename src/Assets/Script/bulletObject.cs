@@ -332,10 +332,10 @@ public class bulletObject : MonoBehaviour {
                 }
                 else if (mGameInfo.CurrentState == gameConfig.GameState.OnGuide)
                 {
-                    animationManager.getInstance().handleFishDead((byte)0, CollisionFish[0], 10, 50, 0, 0, false);
-                    fishManager.Instance.handleFishDead(createMinaFish(CollisionFish).ToArray(), ((byte)CollisionFish.Count), null, 0, true);
+                    animationManager.getInstance().handleFishDead(0, CollisionFish[0], 10, 50, 0, 0, false);
+                    fishManager.Instance.handleFishDead(createMinaFish(CollisionFish).ToArray(), (byte)CollisionFish.Count, null, 0, true);
 
-                    GuideScene.Instance.updateUserInfo(0, gameConfig.userInfoChangeType.CoinChanged, (object)10L);
+                    GuideScene.Instance.updateUserInfo(0, gameConfig.userInfoChangeType.CoinChanged, 10L);
                     if (Singleton<GuideDataMgr>.Instance.nowIndex > 5)
                     {
                         GuidePanelUI.Instance.DelayShowExit();

@@ -188,7 +188,7 @@ public class animationManager : MonoBehaviour {
             }
             else if (fishTable.ContainsKey(fishDeadArray[i].nFishid))
             {
-                if ((int)fishDeadArray[i].nFishType >= (int)fishType.FISH_ICE_SMALLEST)
+                if (fishDeadArray[i].nFishType >= (int)fishType.FISH_ICE_SMALLEST)
                 {
                     MonoSingleton<soundManager>.Instance.playkillFishSound(soundEffectType.FishDeadParticleSound);
                 }

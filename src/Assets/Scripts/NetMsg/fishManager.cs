@@ -177,7 +177,7 @@ public class fishManager : MonoSingleton<fishManager>
                     MonoSingleton<soundManager>.Instance.playkillFishSound(soundEffectType.ChainDeadSound);
                     for (int i = 0; i < 3; i++)
                     {
-                        int id = (int)(fishDeadArray[j].nFishid + i) % 10000;
+                        int id = (fishDeadArray[j].nFishid + i) % 10000;
                         if (fishTable.ContainsKey(id))
                         {
                             setFishDead(id);
@@ -191,7 +191,7 @@ public class fishManager : MonoSingleton<fishManager>
                     List<int> keyList = new List<int>();
                     foreach (KeyValuePair<int, fishObject> pair in fishTable)
                     {
-                        if (pair.Value.Type == (gameConfig.FishType)(int)fishDeadArray[j].nFishSmallType)
+                        if (pair.Value.Type == (gameConfig.FishType)fishDeadArray[j].nFishSmallType)
                         {
                             keyList.Add(pair.Key);
                         }

@@ -175,7 +175,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
                 if (lockFishId[i] > -1 && fishTable.ContainsKey(lockFishId[i]))
                 {
                     Vector3 worldPos = fishTable[lockFishId[i]].transform.collider.bounds.center;
-                    Vector2 screenPos = (Vector2)mainCamera.WorldToScreenPoint(worldPos);
+                    Vector2 screenPos = mainCamera.WorldToScreenPoint(worldPos);
                     float angel = caculateBatteryDirection(screenPos, i);
                     muzzles[i].transform.localEulerAngles = new Vector3(0, 0, angel);
 
@@ -367,8 +367,8 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
                         int fId = fO.Id;
                         if (isLockFire)
                         {
-                            int lfId = lockFishId[(int)ownDeskIndex];
-                            lockFishId[(int)ownDeskIndex] = fId;
+                            int lfId = lockFishId[ownDeskIndex];
+                            lockFishId[ownDeskIndex] = fId;
                             fishManager.Instance.toggleLockBar(ownDeskIndex, fId, 0);
                             fishManager.Instance.hanleLockFish(ownDeskIndex, lfId, (int)gameConfig.LockFlagType.ReleaseFlag);
                             fishManager.Instance.hanleLockFish(ownDeskIndex, fId, (int)gameConfig.LockFlagType.SetFlag);
@@ -385,7 +385,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
                         {
                             fishManager.Instance.hanleLockFish(ownDeskIndex, fId, (int)gameConfig.LockFlagType.SetFlag);
                             fishManager.Instance.toggleLockBar(ownDeskIndex, fId, 0);
-                            lockFishId[(int)ownDeskIndex] = fId;
+                            lockFishId[ownDeskIndex] = fId;
                             isLockFire = true;
                             muzzles[ownDeskIndex].transform.localEulerAngles = new Vector3(0, 0, caculateBatteryDirection(sPos, ownDeskIndex));
                             StartCoroutine(lockFire());
@@ -420,12 +420,12 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
         {
             int nextLockId = nextFish.Id;
             Vector3 worldPos = fishTable[nextLockId].transform.collider.bounds.center;
-            Vector2 screenPos = (Vector2)mainCamera.WorldToScreenPoint(worldPos);
+            Vector2 screenPos = mainCamera.WorldToScreenPoint(worldPos);
             if (!isLockFire)
             {
                 isLockFire = true;
             }
-            lockFishId[(int)ownDeskIndex] = nextLockId;
+            lockFishId[ownDeskIndex] = nextLockId;
             fishManager.Instance.toggleLockBar(ownDeskIndex, nextLockId, 0);
             muzzles[ownDeskIndex].transform.localEulerAngles = new Vector3(0, 0, caculateBatteryDirection(screenPos, ownDeskIndex));
 
@@ -767,7 +767,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
     {
         if (mGameInfo.CurrentState == gameConfig.GameState.OnGuide)
         {
-            if (MonoSingleton<GuideScene>.Instance.WeaponType[(int)deskIndex] == (int)gameConfig.batteryType.ziDongPao)
+            if (MonoSingleton<GuideScene>.Instance.WeaponType[deskIndex] == (int)gameConfig.batteryType.ziDongPao)
             {
                 for (int i = 0; i < 3; i++)
                 {
@@ -920,7 +920,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
         if (fishTable.ContainsKey(fId))
         {
             Vector3 worldPos = fishTable[fId].transform.collider.bounds.center;
-            Vector2 screenPos = (Vector2)mainCamera.WorldToScreenPoint(worldPos);
+            Vector2 screenPos = mainCamera.WorldToScreenPoint(worldPos);
             if (fishTable.ContainsKey(fId))
             {
                 float angel = caculateBatteryDirection(screenPos, ownDeskIndex);
@@ -976,7 +976,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
                             temFishId.Sort();
                             hightID = temFishId[0] == fId ? temFishId[1] : temFishId[0];
                             Vector3 worldPosi = fishTable[hightID].transform.collider.bounds.center;
-                            Vector2 screenPosi = (Vector2)mainCamera.WorldToScreenPoint(worldPosi);
+                            Vector2 screenPosi = mainCamera.WorldToScreenPoint(worldPosi);
                             if (mGameInfo.isFishInScreen(screenPosi))
                             {
                                 StartCoroutine(Singleton<GuideDataMgr>.Instance.GetFish(fishTable[hightID].transform, true));
@@ -994,7 +994,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
                 }
 
                 Vector3 worldPos = fishTable[fId].transform.collider.bounds.center;
-                Vector2 screenPos = (Vector2)mainCamera.WorldToScreenPoint(worldPos);
+                Vector2 screenPos = mainCamera.WorldToScreenPoint(worldPos);
                 if (mGameInfo.isFishInScreen(screenPos))
                 {
 

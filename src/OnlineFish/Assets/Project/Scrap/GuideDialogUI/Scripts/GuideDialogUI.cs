@@ -15,7 +15,7 @@ public class GuideDialogUI : UIBase
     {
         get
         {
-            if ((UnityEngine.Object)instance == null)
+            if (instance == null)
             {
                 instance = Singleton<UIMgr>.Instance.GetPanelComponent("GuideDialogUI") as GuideDialogUI;
             }
