@@ -96,7 +96,7 @@ public class bulletObject : MonoBehaviour {
                 mIsLock = false;
             }
 
-            if (mType == 4)
+            if (mType == (int)gameConfig.batteryType.ziDongPao)
             {
                 mStartTurn = false;
                 StartCoroutine(waitTurn());
@@ -157,7 +157,7 @@ public class bulletObject : MonoBehaviour {
 
             if (Util.IsSpecialBattery(mType))
             {
-                if (mType == 22)
+                if (mType == (int)gameConfig.batteryType.bomb)
                 {
                     CameraShake.getInstance().ShakeCamera = true;
                 }
@@ -273,7 +273,7 @@ public class bulletObject : MonoBehaviour {
                                 CollisionFish.Add(tempFish);
                             }
 
-                            if (mType == 2 || mType == 22)
+                            if (mType == 2 || mType == (int)gameConfig.batteryType.bomb)
                             {
                                 //处理区域
                                 foreach (KeyValuePair<int, fishObject> kv in mFmr.fishTable)
@@ -409,7 +409,7 @@ public class bulletObject : MonoBehaviour {
             fishObject tempFish=fishs[i];
             MinaFish temp = new MinaFish();
 
-            if (tempFish.SpecialType == 24)
+            if (tempFish.SpecialType == (int)gameConfig.FishType.special_04_lianjiran)
             {
                 temp.nFishid = tempFish.GroupId;
             }
@@ -419,7 +419,7 @@ public class bulletObject : MonoBehaviour {
             }
 
             //海潮模式，渔网鱼金币翻倍
-            if (mGameInfo.CurrentModel == gameConfig.GameModel.Tide && tempFish.SpecialType == 23)
+            if (mGameInfo.CurrentModel == gameConfig.GameModel.Tide && tempFish.SpecialType == (int)gameConfig.FishType.special_03_dabaozha)
             {
                 int tempSameFishCout = 0;
                 foreach (KeyValuePair<int, fishObject> kv in mFmr.fishTable)
@@ -527,7 +527,7 @@ public class bulletObject : MonoBehaviour {
         for (int i = 0; i < fishs.Count; i++)
         {
             fishObject temp = fishs[i];
-            if (temp.SpecialType == 24)
+            if (temp.SpecialType == (int)gameConfig.FishType.special_04_lianjiran)
             {
                 if (!groupIdExistState.ContainsKey(temp.GroupId))
                 {
@@ -544,7 +544,7 @@ public class bulletObject : MonoBehaviour {
         for (int i = 0; i < bombFishs.Count; i++)
         {
             fishObject temp = bombFishs[i];
-            if (temp.SpecialType == 24)
+            if (temp.SpecialType == (int)gameConfig.FishType.special_04_lianjiran)
             {
                 if (!groupIdExistState.ContainsKey(temp.GroupId))
                 {

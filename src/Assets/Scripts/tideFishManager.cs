@@ -229,7 +229,7 @@ public class tideFishManager : MonoSingleton<tideFishManager>
         int rowCount = 0;
         while (fishTypeIndex < fishTypeCount)
         {
-            mFmr.spawnTideNormalFish(2, similarFishPath, (gameConfig.FishType)similarTidefishTypes[sceneryType][fishTypeIndex], ref startId, -1, 23, m_bHalfOdds);
+            mFmr.spawnTideNormalFish(2, similarFishPath, (gameConfig.FishType)similarTidefishTypes[sceneryType][fishTypeIndex], ref startId, -1, (int)gameConfig.FishType.special_03_dabaozha, m_bHalfOdds);
             while (rowCount < 3)
             {
                 mFmr.spawnTideNormalFish(2, similarTidePaths, (gameConfig.FishType)similarTidefishTypes[sceneryType][fishTypeIndex], ref startId, -1, -1, m_bHalfOdds);

@@ -302,7 +302,7 @@ public class fishObject : MonoBehaviour{
 		LockBullets.Clear();
 
 		gameInfo gInfo = gameInfo.getInstance ();
-		if ((gInfo.CurrentProp & 4) != 0) {
+		if ((gInfo.CurrentProp & BuffType.LockFire) != 0) {
 			if(gInfo.CurrentState == GameState.OnGuide)
             {
 				GuideScene.Instance.toggleFindLockFish (Id);

@@ -151,7 +151,7 @@ public class fishManager : MonoSingleton<fishManager>
         }
         else
         {
-            if (fishInfo.fishtype == 24) //连锁鱼
+            if (fishInfo.fishtype == (byte)gameConfig.FishType.special_04_lianjiran) //连锁鱼
             {
                 spawnChainFish(fishInfo);
             }
@@ -250,7 +250,7 @@ public class fishManager : MonoSingleton<fishManager>
             partiToSpawn.GetComponent<underUIParticle>().waitPlayEnd(0.6f);
             mCameraShake.ShakeCamera = true;
         }
-        else if (fishtype >= 13)
+        else if (fishtype >= (int)fishType.FISH_ICE_SMALLEST)
         {
             Transform partiToSpawn = PoolManager.Pools["particlePool"].Spawn(fishDeadParti[1]);
             partiToSpawn.position = pos;

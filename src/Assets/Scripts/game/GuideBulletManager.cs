@@ -1224,7 +1224,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
         Transform particle = null;
         switch (type)
         {
-            case 21://闪电炮
+            case (int)gameConfig.batteryType.Lightning://闪电炮
                 CameraShake.getInstance().ShakeCamera = true;
                 Dictionary<int, fishObject> fishTable = fishManager.Instance.fishTable;
                 foreach (var item in fishTable)
@@ -1241,7 +1241,7 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
                 particle.position = bulletPos;
                 particle.GetComponent<ParticleSystem>().Play();
                 break;
-            case 22://炸弹炮
+            case (int)gameConfig.batteryType.bomb://炸弹炮
                 particle = PathologicalGames.PoolManager.Pools["bulletPool"].Spawn(specialBombParticlePrefab[2]);
                 particle.eulerAngles = new Vector3(90, 0, 0);
                 particle.transform.position = bulletPos;
@@ -1261,10 +1261,10 @@ public class GuideBulletManager : MonoSingleton<GuideBulletManager>
         yield return new WaitForSeconds(delayTime);
         switch (type)
         {
-            case 21:
+            case (int)gameConfig.batteryType.Lightning:
                 PathologicalGames.PoolManager.Pools["particlePool"].Despawn(despawnTrans);
                 break;
-            case 22:
+            case (int)gameConfig.batteryType.bomb:
                 PathologicalGames.PoolManager.Pools["bulletPool"].Despawn(despawnTrans);
                 break;
             default:

@@ -236,7 +236,7 @@ public class bulletManager : MonoSingleton<bulletManager>
     /// <returns></returns>
     bool isBulletEnough()
     {
-        if (mGameInfo.CurrentBatteryType != 4)//当不是3管炮
+        if (mGameInfo.CurrentBatteryType != (int)batteryType.ziDongPao)//当不是3管炮
         {
             return mGameInfo.GameScene.currentDisplayCoinCount >= currentGunValue;
         }
@@ -281,8 +281,8 @@ public class bulletManager : MonoSingleton<bulletManager>
             return;
         }
         MonoSingleton<gameScene>.Instance.hideButtonBar();
-        if (mGameInfo.GameScene.currentDisplayCoinCount >= currentGunValue && mGameScene.WeaponType[ownDeskIndex] != 4
-            || (mGameScene.WeaponType[ownDeskIndex] == 4 && mGameInfo.GameScene.currentDisplayCoinCount >= currentGunValue * 3
+        if (mGameInfo.GameScene.currentDisplayCoinCount >= currentGunValue && mGameScene.WeaponType[ownDeskIndex] != (int)batteryType.ziDongPao
+            || (mGameScene.WeaponType[ownDeskIndex] == (int)batteryType.ziDongPao && mGameInfo.GameScene.currentDisplayCoinCount >= currentGunValue * 3
             || Util.IsSpecialBattery(mGameInfo.CurrentSpecialBatteryType)))
         {
             if ((mGameInfo.CurrentProp & (int)propState.seekFish) != 0)
@@ -465,7 +465,7 @@ public class bulletManager : MonoSingleton<bulletManager>
     public bool handleSelfFire(float angel, bool isLock = false)
     {
         int value = 0;
-        int currentValue = mGameScene.WeaponType[ownDeskIndex] == 4 ? currentGunValue * 3 : currentGunValue;
+        int currentValue = mGameScene.WeaponType[ownDeskIndex] == (int)batteryType.ziDongPao ? currentGunValue * 3 : currentGunValue;
         if(Util.IsSpecialBattery(mGameInfo.CurrentSpecialBatteryType))
         {
             value = 0;
@@ -474,7 +474,7 @@ public class bulletManager : MonoSingleton<bulletManager>
         {
             value = currentGunValue;
         }
-        else if (mGameScene.WeaponType[ownDeskIndex] == 4)//三管炮的情况下金币不够3倍炮值
+        else if (mGameScene.WeaponType[ownDeskIndex] == (int)batteryType.ziDongPao)//三管炮的情况下金币不够3倍炮值
         {
             if (mGameInfo.GameScene.currentDisplayCoinCount >= currentMinGunValue * 3)
             {
@@ -507,7 +507,7 @@ public class bulletManager : MonoSingleton<bulletManager>
         {
             return false;
         }
-        long bulletCoin = mGameScene.WeaponType[ownDeskIndex] == 4 ? 3 * value : value;
+        long bulletCoin = mGameScene.WeaponType[ownDeskIndex] == (int)batteryType.ziDongPao ? 3 * value : value;
         if (mGameInfo.UserSelf.CoinCount < bulletCoin)
         {
             return false;
@@ -658,7 +658,7 @@ public class bulletManager : MonoSingleton<bulletManager>
     /// <param name="bulletId">子弹ID</param>
     private void createBullet(float angel, byte deskIndex, int value, bool isLock, int bulletId)
     {
-        if (mGameScene.WeaponType[deskIndex] == 4)//三管炮
+        if (mGameScene.WeaponType[deskIndex] == (int)batteryType.ziDongPao)//三管炮
         {
             for (int i = 0; i < 3; ++i)
             {
@@ -960,7 +960,7 @@ public class bulletManager : MonoSingleton<bulletManager>
             case 3:
                 gunFireTa[deskIndex, 0] = battery.transform.FindChild("paoguan/paoguan/gunFire").GetComponent<TweenAlpha>();
                 break;
-            case 4:
+            case (int)batteryType.ziDongPao:
                 for (int i = 0; i < 3; i++)
                 {
                     switch (i)
@@ -979,7 +979,7 @@ public class bulletManager : MonoSingleton<bulletManager>
                     }
                 }
                 break;
-            case 21:
+            case (int)batteryType.Lightning:
                 if (_hideBulletPre.ContainsKey(deskIndex))
                 {
                     _hideBulletPre[deskIndex] = battery.transform.FindChild("paotong/paoguan/lightning_ball").gameObject;
@@ -989,7 +989,7 @@ public class bulletManager : MonoSingleton<bulletManager>
                     _hideBulletPre.Add(deskIndex, battery.transform.FindChild("paotong/paoguan/lightning_ball").gameObject);
                 }
                 break;
-            case 22:
+            case (int)batteryType.bomb:
                 if (_hideBulletPre.ContainsKey(deskIndex))
                 {
                     _hideBulletPre[deskIndex] = battery.transform.FindChild("paotong/paoguan").gameObject;
@@ -1050,7 +1050,7 @@ public class bulletManager : MonoSingleton<bulletManager>
         nMpd.fPosition = angel;
         nMpd.paodanid = bulletId;
         nMpd.paoType = paoType;
-        if (mGameScene.WeaponType[ownDeskIndex] == 4)
+        if (mGameScene.WeaponType[ownDeskIndex] == (int)batteryType.ziDongPao)
         {
             MinaPaoDan nMpd1 = new MinaPaoDan();
             nMpd1.fPosition = angel;
