@@ -502,7 +502,7 @@ public class fishManager : MonoSingleton<fishManager>
 
     private void doSpecialHandle(Transform trans, int propType, int specialType)//根据随鱼出现的道具，进行特殊渲染
     {
-        Transform attConsideredAlpha;
+        Transform marker;
         if (propType != -1)
         {
             if (Util.IsBombProp(propType))
@@ -512,11 +512,11 @@ public class fishManager : MonoSingleton<fishManager>
             }
             else
             {
-                attConsideredAlpha = trans.FindChild("attribute");
-                if (attConsideredAlpha != null)
+                marker = trans.FindChild("attribute");
+                if (marker != null)
                 {
-                    attConsideredAlpha.gameObject.SetActive(true);
-                    attConsideredAlpha.GetComponent<SpriteRenderer>().sprite = GetPropSprite(propType);
+                    marker.gameObject.SetActive(true);
+                    marker.GetComponent<SpriteRenderer>().sprite = GetPropSprite(propType);
 
                 }
             }
@@ -524,27 +524,27 @@ public class fishManager : MonoSingleton<fishManager>
         
         if (specialType == (byte)gameConfig.FishType.special_04_lianjiran)
         {
-            attConsideredAlpha = trans.FindChild("chain");
-            if (attConsideredAlpha != null)
+            marker = trans.FindChild("chain");
+            if (marker != null)
             {
-                attConsideredAlpha.gameObject.SetActive(true);
+                marker.gameObject.SetActive(true);
             }
         }
         else if (specialType == (byte)gameConfig.FishType.special_03_dabaozha)
         {
-            attConsideredAlpha = trans.FindChild("similar");
-            if (attConsideredAlpha != null)
+            marker = trans.FindChild("similar");
+            if (marker != null)
             {
-                attConsideredAlpha.gameObject.SetActive(true);
+                marker.gameObject.SetActive(true);
             }
         }
 
         if (specialType == (byte)gameConfig.FishType.special_05_jinbiyu)
         {
-            attConsideredAlpha = trans.FindChild("odds");
-            if (attConsideredAlpha != null)
+            marker = trans.FindChild("odds");
+            if (marker != null)
             {
-                attConsideredAlpha.gameObject.SetActive(true);
+                marker.gameObject.SetActive(true);
             }
         }
     }
@@ -635,7 +635,7 @@ public class fishManager : MonoSingleton<fishManager>
     {
         Transform fishToSpawn;
         hoMove hm;
-        int testId = startId;
+        int groupId = startId;
         for (int i = 0; i < 3; i++)
         {
             fishToSpawn = PoolManager.Pools["fishPool"].Spawn(fishTypes[(int)fishType]);
@@ -658,7 +658,7 @@ public class fishManager : MonoSingleton<fishManager>
             int odds = gameConfig.FishData.fishOdds[(int)fishType];
             if (bHalfOdds)
                 odds = (int)(odds * 0.5f);
-            fishToSpawn.GetComponent<fishObject>().init(startId, odds, fishType, hm, -1, (int)gameConfig.FishType.special_04_lianjiran, testId, true);
+            fishToSpawn.GetComponent<fishObject>().init(startId, odds, fishType, hm, -1, (int)gameConfig.FishType.special_04_lianjiran, groupId, true);
             fishTable.Add(startId, fishToSpawn.GetComponent<fishObject>());
             hm.StartMove();
             MessageOptions messOptions = hm.GetMessageOption(hm.pathContainer.waypoints.Length - 1, 0);
