@@ -17,10 +17,10 @@ public class propObject : MonoBehaviour {
 		
 		void LateUpdate(){
 				helpNode.eulerAngles=new Vector3(helpNode.eulerAngles.x,helpNode.eulerAngles.y,0);
-				float helpNode_localEulerAngles_fZ=helpNode.localEulerAngles.z;
-				if(helpNode_localEulerAngles_fZ>60.0f)
-						helpNode_localEulerAngles_fZ-=360.0f;
-				base.transform.position=helpNode.TransformPoint(gameConfig.PropData.propRelativeHelpNodePosition[relativePosIndex].x*Mathf.Sin(helpNode_localEulerAngles_fZ*3.14f/180.0f),
+				float angleZ=helpNode.localEulerAngles.z;
+				if(angleZ>60.0f)
+						angleZ-=360.0f;
+				base.transform.position=helpNode.TransformPoint(gameConfig.PropData.propRelativeHelpNodePosition[relativePosIndex].x*Mathf.Sin(angleZ*3.14f/180.0f),
 						                                                gameConfig.PropData.propRelativeHelpNodePosition[relativePosIndex].y,
 						                                                0);
 				if(fishObject.isReverse)
