@@ -250,8 +250,8 @@ public class LevelUpDialog : UIBase
             }
 
             byte temp = mGameInfo.WeaponInfo[tempBattteryIndex].Level;
-            WeaponInfoStruct struct1 = Singleton<HawkResource>.Instance.GetWeaponInfo(tempBattteryIndex);
-            WeaponFocusStruct focusStruct = Singleton<HawkResource>.Instance.LoadWeaponFocus(temp + struct1.LevelOffset + 1);
+            WeaponInfoStruct weaponInfo = Singleton<HawkResource>.Instance.GetWeaponInfo(tempBattteryIndex);
+            WeaponFocusStruct focusStruct = Singleton<HawkResource>.Instance.LoadWeaponFocus(temp + weaponInfo.LevelOffset + 1);
             if (mGameInfo.UserSelf.CoinCount < focusStruct.w88Cost)
             {
                 WareHouseDialogUI.Instance.diamondLessDialog.SetActive(true);
