@@ -171,19 +171,19 @@ public class GuidePanelUI : MonoSingleton<GuidePanelUI>
     public IEnumerator ShowHight(GameObject go, emGuideLayer layerName)
     {
         yield return new WaitForSeconds(0.025f);
-        go.layer = (int)LayerMask.NameToLayer(layerName.ToString());
+        go.layer = LayerMask.NameToLayer(layerName.ToString());
         foreach (Transform ts in go.transform)
         {
-            ts.gameObject.layer = (int)LayerMask.NameToLayer(layerName.ToString());
+            ts.gameObject.layer = LayerMask.NameToLayer(layerName.ToString());
         }
     }
     public IEnumerator ShowHight1(GameObject go, emGuideLayer layerName)
     {
         yield return new WaitForSeconds(0.3f);
-        go.layer = (int)LayerMask.NameToLayer(layerName.ToString());
+        go.layer = LayerMask.NameToLayer(layerName.ToString());
         foreach (Transform ts in go.transform)
         {
-            ts.gameObject.layer = (int)LayerMask.NameToLayer(layerName.ToString());
+            ts.gameObject.layer = LayerMask.NameToLayer(layerName.ToString());
         }
     }
 
@@ -210,10 +210,10 @@ public class GuidePanelUI : MonoSingleton<GuidePanelUI>
             yield return new WaitForSeconds(0.1f);
             go = Util.Child(transform.parent, uiName);
         }
-        go.layer = (int)LayerMask.NameToLayer(layerName.ToString());
+        go.layer = LayerMask.NameToLayer(layerName.ToString());
         foreach (Transform ts in go.transform)
         {
-            ts.gameObject.layer = (int)LayerMask.NameToLayer(layerName.ToString());
+            ts.gameObject.layer = LayerMask.NameToLayer(layerName.ToString());
         }
         AddListener(go);
     }
