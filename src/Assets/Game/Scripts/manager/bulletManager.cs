@@ -714,10 +714,10 @@ public class bulletManager : MonoSingleton<bulletManager>
         {
             type = ItemId;
             bullet = PoolManager.Pools["bulletPool"].Spawn(GetBulletPrefab(6));
-            GameObject mGameObject = bullet.FindChild("Bomb").gameObject;
+            GameObject bomb = bullet.FindChild("Bomb").gameObject;
 
-            tk2dSprite sending = mGameObject.GetComponent<tk2dSprite>();
-            sending.SetSprite("attribute" + ItemId);
+            tk2dSprite bombSprite = bomb.GetComponent<tk2dSprite>();
+            bombSprite.SetSprite("attribute" + ItemId);
         }
 
         bullet.localEulerAngles = new Vector3(90f, 0, angel);
