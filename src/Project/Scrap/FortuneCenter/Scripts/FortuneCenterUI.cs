@@ -78,7 +78,7 @@ public class FortuneCenterUI : UIBase
     {
         get
         {
-            if ((UnityEngine.Object)m_Instance == null)
+            if (m_Instance == null)
             {
                 m_Instance = Singleton<UIMgr>.Instance.GetPanelComponent("FortuneCenterUI") as FortuneCenterUI;
             }
