@@ -177,9 +177,9 @@ public class NewLoginAwardUI : UIBase
     {
         int dIndex = Global.Instance.GLoginDays;
         int vip = gameInfo.getInstance().UserSelf.VipLevel;
-        int curAward = (int)gameConfig.GameData.loginAward[dIndex];
-        int nextAward = (int)((dIndex == 6) ? gameConfig.GameData.loginAward[0] : gameConfig.GameData.loginAward[dIndex + 1]);
-        float scale = (float)gameConfig.GameData.vipPromote[0, vip];
+        int curAward = gameConfig.GameData.loginAward[dIndex];
+        int nextAward = (dIndex == 6) ? gameConfig.GameData.loginAward[0] : gameConfig.GameData.loginAward[dIndex + 1];
+        float scale = gameConfig.GameData.vipPromote[0, vip];
         int curRealAward = System.Convert.ToInt32(curAward * scale);
         int nextRealAward = System.Convert.ToInt32(nextAward * scale);
 
