@@ -63,18 +63,13 @@ public class SuperGaveConfirmDialog : UIBase {
 
 	public void InitLableText(string number,string surperName,string NickName,int mailId,int nordetiaID)
 	{
-		string num = number;
-		string sName = surperName;
-		string nName = NickName;
-		int mID = mailId;
-		int jID = nordetiaID;
 		this.nickName = NickName;
 		this.emailID = mailId;		
 		itemid.Clear();
 		itemCount.Clear();
 		itemid.Add(Util.GetSuperWeaponItemIDByID(GaveDialog.Instance._currentId));
 		itemCount.Add(int.Parse(number));
-		string desc =string.Format(Util.LoadStringCsvFromDict(5650),num,sName,nName,mID,jID);
+		string desc =string.Format(Util.LoadStringCsvFromDict(5650),number,surperName,NickName,mailId,nordetiaID);
 		Label_Desc.text = desc;
 	}
 	public void Show()
